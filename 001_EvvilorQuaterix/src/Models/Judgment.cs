@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
-using Evvilor.Quaterix.Models.Localization;
 
 namespace Evvilor.Quaterix.Models
 {

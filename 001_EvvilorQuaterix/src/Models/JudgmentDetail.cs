@@ -1,5 +1,4 @@
 using Evvilor.Quaterix.Models;
-using Evvilor.Quaterix.Models.Localization;
 
 namespace Evvilor.Quaterix.Models
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.ComponentModel;
-using Evvilor.Quaterix.Models.Localization;
 
 namespace Evvilor.Quaterix.Models
 {

@@ -1,5 +1,4 @@
 using System.Collections.ObjectModel;
-using Evvilor.Quaterix.Models.Localization;
 
 namespace Evvilor.Quaterix.Models
 {

@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using Evvilor.Quaterix.Models.Localization;
 
 namespace Evvilor.Quaterix.Models
 {

@@ -6,12 +6,13 @@ using Evvilor.Quaterix.Models;
 namespace Evvilor.Quaterix.Services
 {
     /// <summary>
-    /// Refit generates the implementation; the language argument fills the route segment of the
-    /// same name.
+    /// Refit generates the implementation; the language argument fills the query value of the
+    /// same name. Unpaged: every judgment category for the language comes back in one list.
     /// </summary>
+    [Headers("User-Agent: My-Awesome-User-Agent")]
     public interface IJudgmentCategoryBackendService
     {
-        [Get("/api/judgmentcategory/mobile/{language}/judgmentcategories")]
+        [Get("/judgmentcategories?language={language}")]
         Task<List<JudgmentCategory>> GetJudgmentCategories(string language);
     }
 }

@@ -6,32 +6,36 @@ using Evvilor.Quaterix.Models;
 
 namespace Evvilor.Quaterix.Services
 {
+    [Headers("User-Agent: My-Awesome-User-Agent")]
     public interface ILawBackendService
     {
         /// <summary>
-        /// hierarchyTypes and years are arrays placed in route segments, so Refit formats them into
-        /// the path.
+        /// hierarchyTypes and years are arrays sent as query values; Multi format repeats the key
+        /// per element: hierarchyTypes {0, 1} becomes hierarchyTypes=0&amp;hierarchyTypes=1.
         /// </summary>
-        [Get("/api/law/mobile/laws/{skip}/{size}/{searchText}/{categoryId}/{language}/{hierarchyTypes}/{years}")]
-        Task<List<Law>> GetLaws(int skip, int size, int categoryId, string language, int[] hierarchyTypes, int[] years);
+        [Get("/laws?skip={skip}&size={size}&categoryId={categoryId}&language={language}")]
+        Task<List<Law>> GetLaws(int skip, int size, int categoryId, string language, [Query(CollectionFormat.Multi)] int[] hierarchyTypes, [Query(CollectionFormat.Multi)] int[] years);
 
-        [Get("/api/law/mobile/laws/count/{categoryId}/{searchText}/{hierarchyTypes}/{language}/{years}")]
-        Task<int> GetLawsCount(int categoryId, int[] hierarchyTypes, string language, int[] years);
+        /// <summary>
+        /// Argument order differs from GetLaws: hierarchyTypes comes before language.
+        /// </summary>
+        [Get("/laws/count?categoryId={categoryId}&language={language}")]
+        Task<int> GetLawsCount(int categoryId, [Query(CollectionFormat.Multi)] int[] hierarchyTypes, string language, [Query(CollectionFormat.Multi)] int[] years);
 
-        [Get("/api/law/mobile/searchlaws/{skip}/{size}/{searchText}/{language}")]
+        [Get("/laws/search?skip={skip}&size={size}&searchText={searchText}&language={language}")]
         Task<List<Law>> GetSearchLaws(int skip, int size, string searchText, string language);
 
         /// <summary>
-        /// Refit binds route values by parameter name, so listing language before searchText does
-        /// not have to follow the template order.
+        /// Takes language before searchText, unlike GetSearchLaws; Refit binds the placeholders
+        /// by parameter name, so the order does not have to follow the template.
         /// </summary>
-        [Get("/api/law/mobile/searchlaws/count/{searchText}/{language}")]
+        [Get("/laws/searchcount?searchText={searchText}&language={language}")]
         Task<int> GetSearchLawsCount(string language, string searchText);
 
         /// <summary>
-        /// appId is sent in the path along with the law id and language.
+        /// appId has no placeholder in the route, so Refit appends it as an extra query parameter.
         /// </summary>
-        [Get("/api/laws/mobile/{lawId}/law/{language}/{appId}")]
+        [Get("/laws/{lawId}?language={language}")]
         Task<Law> GetLaw(int lawId, string language, Guid appId);
     }
 }

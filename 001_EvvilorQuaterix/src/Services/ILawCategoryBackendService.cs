@@ -8,9 +8,14 @@ namespace Evvilor.Quaterix.Services
     /// <summary>
     /// isCodifiedLaw picks which set of law categories is returned for the given language.
     /// </summary>
+    [Headers("User-Agent: My-Awesome-User-Agent")]
     public interface ILawCategoryBackendService
     {
-        [Get("/api/lawcategory/mobile/{isCodifiedLaw}/{language}/lawcategories")]
+        /// <summary>
+        /// One endpoint serves both category lists, chosen by isCodifiedLaw and language; results
+        /// are unpaged.
+        /// </summary>
+        [Get("/lawcategories?isCodifiedLaw={isCodifiedLaw}&language={language}")]
         Task<List<LawCategory>> GetLawCategories(bool isCodifiedLaw, string language);
     }
 }

@@ -10,7 +10,6 @@ using MonkeyCache.SQLite;
 using Polly;
 using Refit;
 using System.Net.Http;
-using Evvilor.Quaterix.Models.Localization;
 
 namespace Evvilor.Quaterix.Services
 {

@@ -44,17 +44,17 @@ namespace Evvilor.Quaterix.ViewModels
         /// Each access asks DependencyService; when nothing is registered, a new store is built on
         /// every access, so fallback stores share no instance state.
         /// </summary>
-        public ILawDataStore<Law> DataStore => DependencyService.Get<ILawDataStore<Law>>() ?? new LawDataStore();
+        public ILawDataStore<Models.Law> DataStore => DependencyService.Get<ILawDataStore<Models.Law>>() ?? new LawDataStore();
 
         public ILawCategoryStore<LawCategory> LawCategoryDataStore => DependencyService.Get<ILawCategoryStore<LawCategory>>() ?? new LawCategoryDataStore();
 
         public IJudgmentCategoryStore<JudgmentCategory> JudgmentCategoryDataStore => DependencyService.Get<IJudgmentCategoryStore<JudgmentCategory>>() ?? new JudgmentCategoryDataStore();
 
-        public IBookmarkStore<Law> BookmarkDataStore => DependencyService.Get<IBookmarkStore<Law>>() ?? new BookmarkDataStore();
+        public IBookmarkStore<Models.Law> BookmarkDataStore => DependencyService.Get<IBookmarkStore<Models.Law>>() ?? new BookmarkDataStore();
 
-        public IBookmarkStore<Judgment> JudgmentBookmarkDataStore => DependencyService.Get<IBookmarkStore<Judgment>>() ?? new JudgmentBookmarkDataStore();
+        public IBookmarkStore<Models.Judgment> JudgmentBookmarkDataStore => DependencyService.Get<IBookmarkStore<Models.Judgment>>() ?? new JudgmentBookmarkDataStore();
 
-        public IJudgmentDataStore<Judgment> JudgmentDataStore => DependencyService.Get<IJudgmentDataStore<Judgment>>() ?? new JudgmentDataStore();
+        public IJudgmentDataStore<Models.Judgment> JudgmentDataStore => DependencyService.Get<IJudgmentDataStore<Models.Judgment>>() ?? new JudgmentDataStore();
 
         public bool IsBusy
         {

@@ -1,7 +1,6 @@
 namespace Evvilor.Quaterix.ViewModels.Judgment
 {
     using Acr.UserDialogs;
-    using NotificationPopup;
     using Syncfusion.TreeView.Engine;
     using Syncfusion.XForms.TreeView;
     using Evvilor.Quaterix.Interfaces;
@@ -77,7 +76,7 @@ namespace Evvilor.Quaterix.ViewModels.Judgment
                 if (this.JudgmentCategories.Count == 0)
                 {
                     this.IsEmptyMessageVisible = true;
-                    this.Error = new ErrorViewModel(IsConnected ? ErrorAndEmptyType.NoData : ErrorAndEmptyType.NoInternetCannotSync, LoadJudgmentCategories, null);
+                    this.Error = new ErrorViewModel(IsConnected ? ErrorAndEmptyType.SomethingWentWrong : ErrorAndEmptyType.NoInternetConnection, LoadJudgmentCategories, null);
                 }
                 else
                 {

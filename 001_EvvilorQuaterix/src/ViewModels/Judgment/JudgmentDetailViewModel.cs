@@ -117,7 +117,7 @@ namespace Evvilor.Quaterix.ViewModels.Judgment
                 if (Judgment == null || Judgment.JudgmentDetails == null)
                 {
                     Models.Judgment judgmentWithDetail = null;
-                    judgmentWithDetail = await JudgmentDataStore.GetAsync(skeletonJudgment.JudgmentId);
+                    judgmentWithDetail = await JudgmentDataStore.GetAsync(skeletonJudgment.JudgmentId, "AM");
                     // The details are copied onto the object passed in rather than replacing it,
                     // so flags such as IsBookmarked stay shared with whoever holds that instance.
                     skeletonJudgment.JudgmentDetails = judgmentWithDetail.JudgmentDetails;
@@ -167,7 +167,7 @@ namespace Evvilor.Quaterix.ViewModels.Judgment
                 if (skeletonJudgment.JudgmentDetails == null || skeletonJudgment.JudgmentDetails.Count == 0)
                 {
                     IsEmptyMessageVisible = true;
-                    Error = new ErrorViewModel(IsConnected ? ErrorAndEmptyType.ErrorOccured : ErrorAndEmptyType.NoConnection, LoadJudgment);
+                    Error = new ErrorViewModel(IsConnected ? ErrorAndEmptyType.SomethingWentWrong : ErrorAndEmptyType.NoInternetConnection, LoadJudgment);
                 }
                 else
                 {
@@ -250,7 +250,7 @@ namespace Evvilor.Quaterix.ViewModels.Judgment
             Device.BeginInvokeOnMainThread(() => IsBusy = true);
             CanShowMoreMenuPopup = false;
 
-            await Share(JudgmentTitle, skeletonJudgment.JudgmentCategoryId);
+            await Share(JudgmentTitle, skeletonJudgment.JudgmentId, false);
 
             Device.BeginInvokeOnMainThread(() => IsBusy = false);
         }

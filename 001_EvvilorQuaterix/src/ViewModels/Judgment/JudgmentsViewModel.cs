@@ -178,7 +178,7 @@ namespace Evvilor.Quaterix.ViewModels.Judgment
                     Models.Judgment judgmentWithDetail = null;
                     try
                     {
-                        judgmentWithDetail = await JudgmentDataStore.GetAsync(judgment.JudgmentId);
+                        judgmentWithDetail = await JudgmentDataStore.GetAsync(judgment.JudgmentId, "AM");
                     }
                     catch (Exception ex)
                     {
@@ -239,7 +239,7 @@ namespace Evvilor.Quaterix.ViewModels.Judgment
             List<Models.Judgment> judgments;
             try
             {
-                var fetchedJudgments = await JudgmentDataStore.GetListAsync(skip, count, jugmentCategoryId, judgmentSubCategoryId);
+                var fetchedJudgments = await JudgmentDataStore.GetListAsync(skip, count, jugmentCategoryId, judgmentSubCategoryId, "AM");
                 IsEmptyMessageVisible = false;
 
                 judgments = new List<Models.Judgment>(fetchedJudgments);
@@ -249,7 +249,7 @@ namespace Evvilor.Quaterix.ViewModels.Judgment
                 if (Judgments.Count == 0)
                 {
                     IsEmptyMessageVisible = true;
-                    Error = new ErrorViewModel(IsConnected ? ErrorAndEmptyType.ErrorOccured : ErrorAndEmptyType.NoConnection, LoadMoreJudgments,
+                    Error = new ErrorViewModel(IsConnected ? ErrorAndEmptyType.SomethingWentWrong : ErrorAndEmptyType.NoInternetConnection, LoadMoreJudgments,
                         "ReloadJudgments");
                 }
                 else
@@ -271,7 +271,7 @@ namespace Evvilor.Quaterix.ViewModels.Judgment
 
             var chosenItem = (obj as Models.Judgment);
             // Unlike the detail screen, this shares the ruling's JudgmentId.
-            await Share($"{chosenItem?.CassationFileNo} - {chosenItem?.ShortDescription}", chosenItem.JudgmentId);
+            await Share($"{chosenItem?.CassationFileNo} - {chosenItem?.ShortDescription}", chosenItem.JudgmentId, false);
 
             Device.BeginInvokeOnMainThread(() => IsBusy = false);
         }

@@ -3,8 +3,6 @@ using System;
 using System.Collections.ObjectModel;
 using Evvilor.Quaterix.Models;
 using Evvilor.Quaterix.Models.ErrorAndEmpty;
-using Evvilor.Quaterix.Services.Repository.DataStore;
-using Evvilor.Quaterix.Services.Repository.Http;
 using Evvilor.Quaterix.ViewModels.ErrorAndEmpty;
 using Evvilor.Quaterix.Views.Law;
 using Evvilor.Quaterix.Views.Search;
@@ -73,7 +71,7 @@ namespace Evvilor.Quaterix.ViewModels.Law
                     IsEmptyMessageVisible = true;
                     // Without a connection, the no-network error is shown in place of the generic
                     // one.
-                    Error = new ErrorViewModel(IsConnected ? ErrorAndEmptyType.UnknownError : ErrorAndEmptyType.NoNetworkConnection, LoadLawCategories);
+                    Error = new ErrorViewModel(IsConnected ? ErrorAndEmptyType.SomethingWentWrong : ErrorAndEmptyType.NoInternetConnection, LoadLawCategories);
                 }
                 else
                 {

@@ -151,7 +151,7 @@ namespace Evvilor.Quaterix.ViewModels.Law
                 if (skeletonLaw.LawDetails == null || skeletonLaw.LawDetails.Count == 0)
                 {
                     IsEmptyMessageVisible = true;
-                    Error = new ErrorViewModel(IsConnected ? ErrorAndEmptyType.NotFound : ErrorAndEmptyType.NoInternet, LoadLaw);
+                    Error = new ErrorViewModel(IsConnected ? ErrorAndEmptyType.SomethingWentWrong : ErrorAndEmptyType.NoInternetConnection, LoadLaw);
                 }
                 else
                 {

@@ -1,9 +1,7 @@
 namespace Evvilor.Quaterix.ViewModels.Law
 {
     using Acr.UserDialogs;
-    using NotificationPopup;
     using Syncfusion.ListView.XForms;
-    using Evvilor.Quaterix.Extensions;
     using Evvilor.Quaterix.Helpers;
     using Evvilor.Quaterix.Interfaces;
     using Evvilor.Quaterix.Models;
@@ -367,7 +365,7 @@ namespace Evvilor.Quaterix.ViewModels.Law
                 if (Laws.Count == 0)
                 {
                     this.IsEmptyMessageVisible = true;
-                    this.Error = new ErrorViewModel(IsConnected ? ErrorAndEmptyType.NoData : ErrorAndEmptyType.NoInternetCannotSync, LoadMoreLaws, "ReloadJudgments");
+                    this.Error = new ErrorViewModel(IsConnected ? ErrorAndEmptyType.SomethingWentWrong : ErrorAndEmptyType.NoInternetConnection, LoadMoreLaws, "ReloadJudgments");
                 }
                 else
                 {

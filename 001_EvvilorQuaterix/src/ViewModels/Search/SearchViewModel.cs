@@ -146,12 +146,12 @@ namespace Evvilor.Quaterix.ViewModels.Search
                     if(load == "Laws")
                     {
                         IsEmptyMessageVisible = true;
-                        Error = new ErrorViewModel(IsConnected ? ErrorAndEmptyType.SearchLaws : ErrorAndEmptyType.Connection, Search);
+                        Error = new ErrorViewModel(IsConnected ? ErrorAndEmptyType.SearchLaws : ErrorAndEmptyType.NoInternetConnection, Search);
                     }
                     else
                     {
                         IsJudgmentEmptyMessageVisible = true;
-                        JudgmentError = new ErrorViewModel(IsConnected ? ErrorAndEmptyType.SearchLaws : ErrorAndEmptyType.Connection, Search);
+                        JudgmentError = new ErrorViewModel(IsConnected ? ErrorAndEmptyType.SearchLaws : ErrorAndEmptyType.NoInternetConnection, Search);
                     }
 
                 }
@@ -323,12 +323,12 @@ namespace Evvilor.Quaterix.ViewModels.Search
                     if(typeof(T) == typeof(Law))
                     {
                         IsEmptyMessageVisible = true;
-                        Error = new ErrorViewModel(IsConnected ? ErrorAndEmptyType.SearchLaws : ErrorAndEmptyType.Connection, LoadMore);
+                        Error = new ErrorViewModel(IsConnected ? ErrorAndEmptyType.SearchLaws : ErrorAndEmptyType.NoInternetConnection, LoadMore);
                     }
                     else
                     {
                         IsJudgmentEmptyMessageVisible = true;
-                        JudgmentError = new ErrorViewModel(IsConnected ? ErrorAndEmptyType.SearchLaws : ErrorAndEmptyType.Connection, LoadMore);
+                        JudgmentError = new ErrorViewModel(IsConnected ? ErrorAndEmptyType.SearchLaws : ErrorAndEmptyType.NoInternetConnection, LoadMore);
                     }
                 }
                 else

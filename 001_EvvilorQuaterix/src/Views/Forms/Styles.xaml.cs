@@ -12,5 +12,13 @@ namespace Evvilor.Quaterix.Views.Forms
             // Loads the styles declared in XAML; skipping it leaves the dictionary empty.
             InitializeComponent();
         }
+
+        /// <summary>
+        /// Where a XAML loader supplies the markup at run time, the dictionary is loaded from it.
+        /// </summary>
+        void __InitComponentRuntime()
+        {
+            this.LoadFromXaml(typeof(Styles));
+        }
     }
 }

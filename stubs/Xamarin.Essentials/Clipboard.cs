@@ -1,0 +1,20 @@
+// Stands in for Xamarin.Essentials.Clipboard: the text is kept in memory.
+using System.Threading.Tasks;
+
+namespace Xamarin.Essentials
+{
+    public static class Clipboard
+    {
+        static string text;
+
+        public static bool HasText => !string.IsNullOrEmpty(text);
+
+        public static Task SetTextAsync(string value)
+        {
+            text = value;
+            return Task.CompletedTask;
+        }
+
+        public static Task<string> GetTextAsync() => Task.FromResult(text);
+    }
+}

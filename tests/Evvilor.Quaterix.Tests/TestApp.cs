@@ -1,0 +1,91 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Builder;
+using MonkeyCache.SQLite;
+using Quaterix.Host;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Evvilor.Quaterix.Tests
+{
+    /// <summary>
+    /// Starts the app as the Android head does, against the backend stand-in on this machine, with
+    /// the cache and preferences in a folder of their own.
+    /// </summary>
+    public static class TestApp
+    {
+        static WebApplication backend;
+
+        public static readonly string BackendUrl;
+
+        static TestApp()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            BackendUrl = $"http://127.0.0.1:{((IPEndPoint)listener.LocalEndpoint).Port}";
+            listener.Stop();
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), $"quaterix-tests-{Environment.ProcessId}")).FullName;
+            Environment.SetEnvironmentVariable("QUATERIX_HOSTS", BackendUrl);
+            Environment.SetEnvironmentVariable("QUATERIX_CACHE_DIR", folder);
+            Environment.SetEnvironmentVariable("QUATERIX_PREFERENCES_FILE", Path.Combine(folder, "preferences.json"));
+            FormsHost.Init();
+            StartBackend();
+        }
+
+        public static void StartBackend() => backend ??= BackendServer.Start(BackendUrl);
+
+        public static void StopBackend()
+        {
+            backend?.StopAsync().Wait();
+            backend = null;
+        }
+
+        /// <summary>
+        /// A fresh start: online, empty cache, the backend up, then App created and started.
+        /// </summary>
+        public static App Start()
+        {
+            StartBackend();
+            Connectivity.SetNetworkAccess(NetworkAccess.Internet);
+            FormsHost.AlertAnswers.Clear();
+            FormsHost.Alerts.Clear();
+            var app = new App();
+            Barrel.Current.EmptyAll();
+            FormsHost.Start(app);
+            return app;
+        }
+
+        public static NavigationPage Navigation => (NavigationPage)Application.Current.MainPage;
+
+        public static Page Top => Navigation.CurrentPage;
+
+        /// <summary>
+        /// Waits until the condition holds, for the app's asynchronous loads.
+        /// </summary>
+        public static async Task Until(Func<bool> condition, int seconds = 15)
+        {
+            var end = DateTime.UtcNow.AddSeconds(seconds);
+            while (!condition())
+            {
+                if (DateTime.UtcNow > end)
+                    throw new TimeoutException("The condition did not hold in time");
+                await Task.Delay(20);
+            }
+        }
+
+        /// <summary>
+        /// The first view of type T under the element, by its x:Name when given.
+        /// </summary>
+        public static T Find<T>(Element root, string name = null) where T : Element
+        {
+            return root.Descendants().OfType<T>().First(e => name == null || e.FindByName(name) == e || e.StyleId == name);
+        }
+    }
+}
