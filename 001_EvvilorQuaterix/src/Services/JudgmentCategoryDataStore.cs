@@ -43,9 +43,10 @@ namespace Evvilor.Quaterix.Services
             var executionCount = 0;
 
             // Two retries after the first try give at most three attempts, 2 seconds apart; only
-            // HttpRequestException triggers a retry, and other errors propagate at once.
+            // a failed request (HttpRequestException, or Refit's ApiRequestException around it)
+            // triggers a retry, and other errors propagate at once.
             var judgmentCategories = await Policy
-                .Handle<HttpRequestException>()
+                .Handle<HttpRequestException>().Or<ApiRequestException>()
                 .WaitAndRetryAsync(2, retryAttempt => TimeSpan.FromSeconds(2), (ex, time) =>
                 {
                     Console.WriteLine($@"Something went wrong: {ex.Message}, retrying...");

@@ -47,7 +47,7 @@ namespace Evvilor.Quaterix.Services
             var executionCount = 0;
 
             var judgment = await Policy
-                .Handle<HttpRequestException>()
+                .Handle<HttpRequestException>().Or<ApiRequestException>()
                 .WaitAndRetryAsync(2, retryAttempt => TimeSpan.FromSeconds(2), (ex, time) =>
                 {
                     Console.WriteLine($@"Something went wrong: {ex.Message}, retrying...");
@@ -85,7 +85,7 @@ namespace Evvilor.Quaterix.Services
             var executionCount = 0;
 
             var judgments = await Policy
-                .Handle<HttpRequestException>()
+                .Handle<HttpRequestException>().Or<ApiRequestException>()
                 .WaitAndRetryAsync(2, retryAttempt => TimeSpan.FromSeconds(2), (ex, time) =>
                 {
                     Console.WriteLine($@"Something went wrong: {ex.Message}, retrying...");
@@ -122,7 +122,7 @@ namespace Evvilor.Quaterix.Services
             var executionCount = 0;
 
             var judgmentsCount = await Policy
-                .Handle<HttpRequestException>()
+                .Handle<HttpRequestException>().Or<ApiRequestException>()
                 .WaitAndRetryAsync(2, retryAttempt => TimeSpan.FromSeconds(2), (ex, time) =>
                 {
                     Console.WriteLine($@"Something went wrong: {ex.Message}, retrying...");
@@ -160,7 +160,7 @@ namespace Evvilor.Quaterix.Services
             var executionCount = 0;
 
             var searchedJudgments = await Policy
-                .Handle<HttpRequestException>()
+                .Handle<HttpRequestException>().Or<ApiRequestException>()
                 .WaitAndRetryAsync(2, retryAttempt => TimeSpan.FromSeconds(2), (ex, time) =>
                 {
                     executionCount++;
@@ -197,7 +197,7 @@ namespace Evvilor.Quaterix.Services
             // Retries up to twice, 2 seconds apart, and moves to the next host index on each
             // attempt.
             var searchedJudgmentsCount = await Policy
-                .Handle<HttpRequestException>()
+                .Handle<HttpRequestException>().Or<ApiRequestException>()
                 .WaitAndRetryAsync(2, retryAttempt => TimeSpan.FromSeconds(2), (ex, time) =>
                 {
                     Console.WriteLine($@"Something went wrong: {ex.Message}, retrying...");

@@ -39,9 +39,10 @@ namespace Evvilor.Quaterix.Services
             var retryDelay = TimeSpan.FromSeconds(2);
             var executionCount = 0;
 
-            // Only HttpRequestException triggers a retry, two seconds apart; any other exception
+            // Only a failed request (HttpRequestException, or Refit's ApiRequestException around it)
+            // triggers a retry, two seconds apart; any other exception
             // propagates at once.
-            var policy = Policy.Handle<HttpRequestException>()
+            var policy = Policy.Handle<HttpRequestException>().Or<ApiRequestException>()
                 .WaitAndRetryAsync(maxRetryAttempts, retryAttempt => retryDelay, (ex, time) =>
                 {
                     Console.WriteLine($"Something went wrong: {ex.Message}, retrying...");

@@ -42,12 +42,13 @@ namespace Evvilor.Quaterix.Services
             // Counts attempts so each try asks GetHostURL for the host of that attempt number.
             int executionCount = 0;
 
-            // Only HttpRequestException is retried, twice with 2 s waits, giving three attempts on
+            // Only a failed request (HttpRequestException, which Refit wraps in ApiRequestException)
+            // is retried, twice with 2 s waits, giving three attempts on
             // hosts 1, 2 and 3. Other exceptions, and a third failure, propagate and nothing is
             // cached. The ApplicationId preference must hold a GUID, or Guid.Parse throws before
             // any request.
             var law = await Policy
-                .Handle<HttpRequestException>()
+                .Handle<HttpRequestException>().Or<ApiRequestException>()
                 .WaitAndRetryAsync(2, retryAttempt => TimeSpan.FromSeconds(2),
                     (ex, time) =>
                     {
@@ -79,7 +80,7 @@ namespace Evvilor.Quaterix.Services
 
             // Same retry and host order as GetAsync.
             List<Law> laws = await Policy
-                .Handle<HttpRequestException>()
+                .Handle<HttpRequestException>().Or<ApiRequestException>()
                 .WaitAndRetryAsync(2, retryAttempt => TimeSpan.FromSeconds(2),
                     (ex, time) =>
                     {
@@ -108,7 +109,7 @@ namespace Evvilor.Quaterix.Services
             int executionCount = 0;
 
             int lawsCount = await Policy
-                .Handle<HttpRequestException>()
+                .Handle<HttpRequestException>().Or<ApiRequestException>()
                 .WaitAndRetryAsync(2, retryAttempt => TimeSpan.FromSeconds(2),
                     (ex, time) =>
                     {
@@ -136,7 +137,7 @@ namespace Evvilor.Quaterix.Services
             int executionCount = 0;
 
             List<Law> searchedLaws = await Policy
-                .Handle<HttpRequestException>()
+                .Handle<HttpRequestException>().Or<ApiRequestException>()
                 .WaitAndRetryAsync(2, retryAttempt => TimeSpan.FromSeconds(2),
                     (ex, time) =>
                     {
@@ -162,7 +163,7 @@ namespace Evvilor.Quaterix.Services
             int executionCount = 0;
 
             int searchedLawsCount = await Policy
-                .Handle<HttpRequestException>()
+                .Handle<HttpRequestException>().Or<ApiRequestException>()
                 .WaitAndRetryAsync(2, retryAttempt => TimeSpan.FromSeconds(2),
                     (ex, time) =>
                     {
