@@ -81,6 +81,22 @@ namespace Evvilor.Quaterix.Tests
         }
 
         /// <summary>
+        /// Presses the button whose command parameter is the given one, as a tap does.
+        /// </summary>
+        public static void Press(Element root, string commandParameter) => Press(root, b => (b.CommandParameter as string) == commandParameter);
+
+        /// <summary>
+        /// Presses the button bound to the given command.
+        /// </summary>
+        public static void Press(Element root, System.Windows.Input.ICommand command) => Press(root, b => b.Command == command);
+
+        static void Press(Element root, Func<Button, bool> which)
+        {
+            IButtonController button = root.Descendants().OfType<Button>().First(which);
+            button.SendClicked();
+        }
+
+        /// <summary>
         /// The first view of type T under the element, by its x:Name when given.
         /// </summary>
         public static T Find<T>(Element root, string name = null) where T : Element

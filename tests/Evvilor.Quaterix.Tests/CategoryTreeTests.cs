@@ -1,0 +1,88 @@
+using System.Linq;
+using System.Threading.Tasks;
+using Evvilor.Quaterix.Controls;
+using Evvilor.Quaterix.Models;
+using Evvilor.Quaterix.Views;
+using Evvilor.Quaterix.Views.Calculator;
+using Evvilor.Quaterix.Views.Law;
+using Evvilor.Quaterix.ViewModels.Law;
+using Syncfusion.TreeView.Engine;
+using Syncfusion.XForms.TreeView;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Evvilor.Quaterix.Tests
+{
+    public class CategoryTreeTests
+    {
+        static async Task<(MainPage, SfTreeView)> Open(string button)
+        {
+            TestApp.Start();
+            TestApp.Press(TestApp.Top, button);
+            await TestApp.Until(() => TestApp.Top is MainPage);
+            var main = (MainPage)TestApp.Top;
+            return (main, main.Detail.FindByName<SfTreeView>("treeView"));
+        }
+
+        static TreeViewNode Node(System.Collections.Generic.IEnumerable<TreeViewNode> nodes, int id) => nodes.First(n => ((LawCategory)n.Content).LawCategoryId == id);
+
+        [Fact]
+        public async Task LawsShowTheNonCodifiedTreeWhereAParentExpandsAndALeafOpensItsLaws()
+        {
+            var (main, tree) = await Open("Laws");
+            await TestApp.Until(() => tree.Nodes.Count == 3);
+
+            var parent = Node(tree.Nodes, 1);
+            tree.TapNode(parent);
+            await TestApp.Until(() => parent.IsExpanded);
+            tree.TapNode(Node(parent.ChildNodes, 12));
+            await TestApp.Until(() => TestApp.Top is LawsPage);
+
+            Assert.IsType<LawCategoriesPage>(main.Detail);
+            Assert.Equal(new[] { 11, 12 }, parent.ChildNodes.Select(n => ((LawCategory)n.Content).LawCategoryId));
+        }
+
+        [Fact]
+        public async Task CodifiedLawsShowTheCodifiedTree()
+        {
+            var (_, tree) = await Open("CodifiedLaws");
+            await TestApp.Until(() => tree.Nodes.Count > 0);
+
+            Assert.All(tree.Nodes, n => Assert.True(((LawCategory)n.Content).IsCodifiedLaw));
+            Assert.Equal(new[] { 4, 5 }, tree.Nodes.Select(n => ((LawCategory)n.Content).LawCategoryId));
+        }
+
+        [Fact]
+        public async Task TheMenuButtonOpensTheFlyoutAndAMenuItemSwitchesThePage()
+        {
+            var (main, _) = await Open("Laws");
+
+            TestApp.Press(main.Detail, ((LawCategoriesViewModel)main.Detail.BindingContext).MasterCommand);
+            Assert.True(main.IsPresented);
+            var menu = (ListView)((ContentPage)main.Flyout).Content;
+            menu.SelectedItem = menu.ItemsSource.Cast<HomeMenuItem>().First(i => i.Id == MenuItemType.Calculator);
+
+            Assert.IsType<CalculatorPage>(main.Detail);
+            Assert.False(main.IsPresented);
+        }
+
+        [Fact]
+        public async Task WithTheBackendDownAndNothingCachedTheErrorViewsRetryLoadsOnceItIsBack()
+        {
+            TestApp.Start();
+            TestApp.StopBackend();
+            TestApp.Press(TestApp.Top, "Laws");
+            await TestApp.Until(() => TestApp.Top is MainPage);
+            var page = ((MainPage)TestApp.Top).Detail;
+            var error = page.FindByName<ErrorCustomView>("errorCustomView");
+            await TestApp.Until(() => error.IsVisible, 30);
+
+            TestApp.StartBackend();
+            TestApp.Press(error, ((LawCategoriesViewModel)page.BindingContext).Error.TryAgainOrGoBackCommand);
+            var tree = page.FindByName<SfTreeView>("treeView");
+            await TestApp.Until(() => tree.Nodes.Count == 3);
+
+            Assert.False(error.IsVisible);
+        }
+    }
+}
