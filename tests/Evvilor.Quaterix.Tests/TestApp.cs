@@ -96,6 +96,17 @@ namespace Evvilor.Quaterix.Tests
             button.SendClicked();
         }
 
+        public static async Task Until(Func<Task<bool>> condition)
+        {
+            var end = DateTime.UtcNow.AddSeconds(15);
+            while (!await condition())
+            {
+                if (DateTime.UtcNow > end)
+                    throw new TimeoutException("The condition did not hold in time");
+                await Task.Delay(20);
+            }
+        }
+
         /// <summary>
         /// The first view of type T under the element, by its x:Name when given.
         /// </summary>
