@@ -90,6 +90,15 @@ namespace Evvilor.Quaterix.Tests
         /// </summary>
         public static void Press(Element root, System.Windows.Input.ICommand command) => Press(root, b => b.Command == command);
 
+        /// <summary>
+        /// Taps the view whose tap gesture runs the given command.
+        /// </summary>
+        public static void Tap(Element root, System.Windows.Input.ICommand command)
+        {
+            var tap = root.Descendants().OfType<View>().SelectMany(v => v.GestureRecognizers).OfType<TapGestureRecognizer>().First(g => g.Command == command);
+            tap.Command.Execute(tap.CommandParameter);
+        }
+
         static void Press(Element root, Func<Button, bool> which)
         {
             IButtonController button = root.Descendants().OfType<Button>().First(which);

@@ -172,12 +172,12 @@ namespace Evvilor.Quaterix.Views.Judgment
             object value;
             if (Resources != null && Resources.TryGetValue(key, out value))
             {
-                return value;
+                return Resolved(value);
             }
 
             if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
             {
-                return value;
+                return Resolved(value);
             }
 
             // A missing key throws instead of returning null. The casts at the call sites
@@ -185,5 +185,10 @@ namespace Evvilor.Quaterix.Views.Judgment
             // problem.
             throw new KeyNotFoundException($"StaticResource not found for key {key}");
         }
+
+        /// <summary>
+        /// A per-platform resource (the font names) gives its value for the running platform.
+        /// </summary>
+        static object Resolved(object value) => value is OnPlatform<string> onPlatform ? (string)onPlatform : value;
     }
 }

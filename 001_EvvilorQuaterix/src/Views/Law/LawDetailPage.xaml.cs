@@ -136,9 +136,14 @@ namespace Evvilor.Quaterix.Views.Law
         private object FindStaticResource(string key)
         {
             if (Resources != null && Resources.TryGetValue(key, out var value))
-                return value;
-            return Application.Current.Resources[key];
+                return Resolved(value);
+            return Resolved(Application.Current.Resources[key]);
         }
+
+        /// <summary>
+        /// A per-platform resource (the font names) gives its value for the running platform.
+        /// </summary>
+        static object Resolved(object value) => value is OnPlatform<string> onPlatform ? (string)onPlatform : value;
         #endregion
     }
 }
