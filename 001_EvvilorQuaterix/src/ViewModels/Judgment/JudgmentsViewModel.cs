@@ -117,7 +117,7 @@ namespace Evvilor.Quaterix.ViewModels.Judgment
                     foreach (var itm in newSetOfJudgments)
                     {
                         // Bookmark state is resolved per item before the items are shown.
-                        itm.IsBookmarked = await BookmarkDataStore.IsBookmarked(itm.JudgmentId);
+                        itm.IsBookmarked = await JudgmentBookmarkDataStore.IsBookmarked(itm.JudgmentId);
                     }
 
                     if (obj is string && ((string)obj) == "ReloadJudgments")
