@@ -117,6 +117,7 @@ namespace Evvilor.Quaterix.ViewModels.Search
             // Recording the text here lets Search skip a repeated query for the same text until it
             // changes.
             previousSearchText = SearchText;
+            var countFailed = false;
             try
             {
                 if(load == "Laws")
@@ -143,6 +144,9 @@ namespace Evvilor.Quaterix.ViewModels.Search
                 }
                 else
                 {
+                    // The error panel stays, and its retry searches the same text again.
+                    countFailed = true;
+                    previousSearchText = null;
                     if(load == "Laws")
                     {
                         IsEmptyMessageVisible = true;
@@ -157,15 +161,13 @@ namespace Evvilor.Quaterix.ViewModels.Search
                 }
             }
 
-            // A zero total also results when the count request failed, since the total keeps its
-            // previous value, which Search reset to zero. That case therefore ends on the
-            // no-results panel rather than the error panel set above.
-            if(load == "Laws" && TotalLaws == 0)
+            // A zero total from a count that did not fail means nothing matched.
+            if(load == "Laws" && TotalLaws == 0 && !countFailed)
             {
                 IsEmptyMessageVisible = true;
                 Error = new ErrorViewModel(ErrorAndEmptyType.NoLawResults, LoadMore);
             }
-            else if (load == "Judgments" && TotalJudgments == 0)
+            else if (load == "Judgments" && TotalJudgments == 0 && !countFailed)
             {
                 IsJudgmentEmptyMessageVisible = true;
                 JudgmentError = new ErrorViewModel(ErrorAndEmptyType.NoJudgementResults, LoadMore);
@@ -196,7 +198,7 @@ namespace Evvilor.Quaterix.ViewModels.Search
                 else
                     foreach (var judgment in await Task.Run(async () => await Add<Judgment>(skip, count, SearchText)))
                     {
-                        judgment.IsBookmarked = await BookmarkDataStore.IsBookmarked(judgment.JudgmentId);
+                        judgment.IsBookmarked = await JudgmentBookmarkDataStore.IsBookmarked(judgment.JudgmentId);
                         Judgments.Add(judgment);
                     }
             }
@@ -243,7 +245,7 @@ namespace Evvilor.Quaterix.ViewModels.Search
         /// </summary>
         bool CanLoadMore(object obj)
         {
-            if (Laws.Count >= TotalLaws)
+            if ((obj as string) == "Judgments" ? Judgments.Count >= TotalJudgments : Laws.Count >= TotalLaws)
             {
                 return false;
             }
