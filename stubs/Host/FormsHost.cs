@@ -29,8 +29,6 @@ namespace Quaterix.Host
 
         public static List<IAppLinkEntry> AppLinks { get; } = new List<IAppLinkEntry>();
 
-        public static List<Uri> OpenedUris { get; } = new List<Uri>();
-
         // Scripts the app ran with WebView.Eval.
         public static List<string> EvaluatedScripts { get; } = new List<string>();
 

@@ -64,13 +64,7 @@ namespace Quaterix.Host
 
         public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException("The host has no isolated storage.");
 
-        public void OpenUriAction(Uri uri)
-        {
-            lock (FormsHost.OpenedUris)
-            {
-                FormsHost.OpenedUris.Add(uri);
-            }
-        }
+        public void OpenUriAction(Uri uri) => throw new NotSupportedException("The app opens no URIs.");
 
         // As on Android, the callback runs again after each interval while it returns true.
         public void StartTimer(TimeSpan interval, Func<bool> callback)
