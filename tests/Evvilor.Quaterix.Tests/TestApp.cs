@@ -69,10 +69,12 @@ namespace Evvilor.Quaterix.Tests
         /// <summary>
         /// Waits until the condition holds, for the app's asynchronous loads.
         /// </summary>
-        public static async Task Until(Func<bool> condition, int seconds = 15)
+        public static Task Until(Func<bool> condition, int seconds = 15) => Until(() => Task.FromResult(condition()), seconds);
+
+        public static async Task Until(Func<Task<bool>> condition, int seconds = 15)
         {
             var end = DateTime.UtcNow.AddSeconds(seconds);
-            while (!condition())
+            while (!await condition())
             {
                 if (DateTime.UtcNow > end)
                     throw new TimeoutException("The condition did not hold in time");
@@ -103,25 +105,6 @@ namespace Evvilor.Quaterix.Tests
         {
             IButtonController button = root.Descendants().OfType<Button>().First(which);
             button.SendClicked();
-        }
-
-        public static async Task Until(Func<Task<bool>> condition)
-        {
-            var end = DateTime.UtcNow.AddSeconds(15);
-            while (!await condition())
-            {
-                if (DateTime.UtcNow > end)
-                    throw new TimeoutException("The condition did not hold in time");
-                await Task.Delay(20);
-            }
-        }
-
-        /// <summary>
-        /// The first view of type T under the element, by its x:Name when given.
-        /// </summary>
-        public static T Find<T>(Element root, string name = null) where T : Element
-        {
-            return root.Descendants().OfType<T>().First(e => name == null || e.FindByName(name) == e || e.StyleId == name);
         }
     }
 }
