@@ -55,7 +55,8 @@ namespace Evvilor.Quaterix.Tests
         [Fact]
         public async Task TheMenuButtonOpensTheFlyoutAndAMenuItemSwitchesThePage()
         {
-            var (main, _) = await Open("Laws");
+            var (main, tree) = await Open("Laws");
+            await TestApp.Until(() => tree.Nodes.Count == 3);
 
             TestApp.Press(main.Detail, ((LawCategoriesViewModel)main.Detail.BindingContext).MasterCommand);
             Assert.True(main.IsPresented);
@@ -80,9 +81,7 @@ namespace Evvilor.Quaterix.Tests
             TestApp.StartBackend();
             TestApp.Press(error, ((LawCategoriesViewModel)page.BindingContext).Error.TryAgainOrGoBackCommand);
             var tree = page.FindByName<SfTreeView>("treeView");
-            await TestApp.Until(() => tree.Nodes.Count == 3);
-
-            Assert.False(error.IsVisible);
+            await TestApp.Until(() => tree.Nodes.Count == 3 && !error.IsVisible);
         }
     }
 }

@@ -104,10 +104,11 @@ namespace Evvilor.Quaterix.Tests
         [Fact]
         public async Task JudgmentDetailFootnoteFontSizeBookmarkShareAndAppLink()
         {
+            TestApp.Start();
+            await new JudgmentBookmarkDataStore().DeleteAsync(3);
             var (page, viewModel) = await OpenJudgment(2);
             var webView = page.FindByName<HybridWebView>("webView");
             var footnote = Regex.Match(viewModel.Html.Html, "href=\"(javascript: invokeCSCode\\('\\|\\|[^\"]*)\"").Groups[1].Value;
-            await new JudgmentBookmarkDataStore().DeleteAsync(3);
             Judgment removed = null;
             MessagingCenter.Subscribe<Application, Judgment>(this, "OnRemovedFromBookmark", (app, judgment) => removed = judgment);
 

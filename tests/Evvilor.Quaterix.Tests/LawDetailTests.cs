@@ -98,10 +98,11 @@ namespace Evvilor.Quaterix.Tests
         [Fact]
         public async Task BookmarkShareAndTheAppLinkOfTheLaw()
         {
-            var (page, viewModel) = await OpenLaw30();
-            await TestApp.Until(() => viewModel.Html != null && !viewModel.IsBusy);
+            TestApp.Start();
             var store = new BookmarkDataStore();
             await store.DeleteAsync(30);
+            var (page, viewModel) = await OpenLaw30();
+            await TestApp.Until(() => viewModel.Html != null && !viewModel.IsBusy);
             Law removed = null;
             MessagingCenter.Subscribe<Application, Law>(this, "OnRemovedFromBookmark", (app, law) => removed = law);
 
