@@ -26,7 +26,7 @@ namespace Evvilor.Quaterix.Models
             set
             {
                 this.childJudgmentCategories = value;
-                RaisedOnPropertyChanged("ChildCategories");
+                RaisedOnPropertyChanged("ChildJudgmentCategories");
             }
         }
 

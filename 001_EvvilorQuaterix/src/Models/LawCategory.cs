@@ -49,7 +49,7 @@ namespace Evvilor.Quaterix.Models
             set
             {
                 this.childLawCategories = value;
-                RaisedOnPropertyChanged("ChildCategories");
+                RaisedOnPropertyChanged("ChildLawCategories");
             }
         }
 

@@ -25,18 +25,27 @@ namespace Evvilor.Quaterix.ViewModels
         /// </summary>
         double zoomInLevel = Preferences.Get("ZoomInLevel", 100.0);
         bool isConnected;
+        EventHandler<ConnectivityChangedEventArgs> connectivityChanged;
 
         public BaseViewModel()
         {
             // Subscribing before reading the current state means a change in between still updates
-            // IsConnected.
-            Connectivity.ConnectivityChanged += Connectivity_ConnectivityChanged;
+            // IsConnected. The static event holds its handler for the life of the app, so the
+            // handler reaches this view model through a weak reference, leaving it free to be
+            // collected and finalized.
+            var viewModel = new WeakReference<BaseViewModel>(this);
+            connectivityChanged = (sender, e) =>
+            {
+                if (viewModel.TryGetTarget(out var target))
+                    target.Connectivity_ConnectivityChanged(sender, e);
+            };
+            Connectivity.ConnectivityChanged += connectivityChanged;
             IsConnected = Connectivity.NetworkAccess == NetworkAccess.Internet;
         }
 
         ~BaseViewModel()
         {
-            Connectivity.ConnectivityChanged -= Connectivity_ConnectivityChanged;
+            Connectivity.ConnectivityChanged -= connectivityChanged;
         }
 
         #region ViewModel Properties

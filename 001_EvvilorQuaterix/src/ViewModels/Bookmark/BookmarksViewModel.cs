@@ -102,12 +102,13 @@ namespace Evvilor.Quaterix.ViewModels.Bookmark
             ShareCommand = new Command(ShareButtonClicked);
 
             // Unbookmarking from another page posts this message, so the item is removed here too
-            // and the count stays in step.
-            MessagingCenter.Subscribe<Application, Law>(Application.Current, "OnRemovedFromBookmark", (sender, args) =>
+            // and the count stays in step. This view model is the subscriber, so the subscription
+            // holds it only weakly and ends with it.
+            MessagingCenter.Subscribe<Application, Law>(this, "OnRemovedFromBookmark", (sender, args) =>
             {
                 BookmarkButtonClicked(args);
             });
-            MessagingCenter.Subscribe<Application, Judgment>(Application.Current, "OnRemovedFromBookmark", (sender, args) =>
+            MessagingCenter.Subscribe<Application, Judgment>(this, "OnRemovedFromBookmark", (sender, args) =>
             {
                 BookmarkButtonClicked(args);
             });
@@ -240,7 +241,7 @@ namespace Evvilor.Quaterix.ViewModels.Bookmark
         }
         /// <summary>
         /// The count and the list change before the store delete finishes, so the screen updates
-        /// straight away.
+        /// straight away; only an item that was in the list lowers the count.
         /// </summary>
         async void BookmarkButtonClicked(object obj)
         {
@@ -249,11 +250,11 @@ namespace Evvilor.Quaterix.ViewModels.Bookmark
             if (obj is Law law)
             {
                 law.IsBookmarked = false;
-                TotalLaws -= 1;
 
                 Device.BeginInvokeOnMainThread(() =>
                 {
-                    Laws.Remove(law);
+                    if (Laws.Remove(law))
+                        TotalLaws -= 1;
                 });
                 await BookmarkDataStore.DeleteAsync(law.LawId);
             }
@@ -261,11 +262,11 @@ namespace Evvilor.Quaterix.ViewModels.Bookmark
             else if (obj is Judgment judgment)
             {
                 judgment.IsBookmarked = false;
-                TotalJudgments -= 1;
 
                 Device.BeginInvokeOnMainThread(() =>
                 {
-                    Judgments.Remove(judgment);
+                    if (Judgments.Remove(judgment))
+                        TotalJudgments -= 1;
                 });
 
                 await JudgmentBookmarkDataStore.DeleteAsync(judgment.JudgmentId);

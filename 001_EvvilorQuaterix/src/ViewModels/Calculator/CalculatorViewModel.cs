@@ -277,7 +277,7 @@ namespace Evvilor.Quaterix.ViewModels.Calculator
 
             else if (amount > 256000000 && amount <= 512000000)
             {
-                ArbitratorsFee = 800634 + Math.Round(((amount - 256000000) * 0.0012), 2, MidpointRounding.AwayFromZero);
+                ArbitratorsFee = 800634 + Math.Round(((amount - 256000000) * 0.00066), 2, MidpointRounding.AwayFromZero);
             }
 
             else

@@ -98,7 +98,7 @@ namespace Evvilor.Quaterix.ViewModels.Judgment
             FontSizeSliderMenuCommand = new Command(FontSizeButtonClicked);
             LoadCommand = new Command(LoadJudgment);
 
-            if (skeletonJudgment.JudgmentDetails != null)
+            if (skeletonJudgment?.JudgmentDetails != null)
             {
                 Judgment = judgment;
             }
@@ -128,7 +128,7 @@ namespace Evvilor.Quaterix.ViewModels.Judgment
                 if (Html == null || string.IsNullOrEmpty(Html.Html))
                 {
                     // Template substitution and the recursive section rendering run off the UI
-                    // thread.
+                    // thread; the bound Html is set on it.
                     await Task.Run(() =>
                     {
                         var htmlBuilder = new StringBuilder(ApplicationConstants.HTML_TEMPLATE_JUDGMENTS);
@@ -151,10 +151,10 @@ namespace Evvilor.Quaterix.ViewModels.Judgment
 
                         var htmlSectionBuilder = new StringBuilder(GetHTMLJudgmentDetails(htmlSections));
 
-                        Html = new HtmlWebViewSource
+                        Device.BeginInvokeOnMainThread(() => Html = new HtmlWebViewSource
                         {
                             Html = htmlBuilder.Replace("[CONTENT]", htmlSectionBuilder.ToString()).ToString()
-                        };
+                        });
                     });
 
                     IsEmptyMessageVisible = false;
@@ -207,14 +207,8 @@ namespace Evvilor.Quaterix.ViewModels.Judgment
             }
 
             // The flag is flipped first, and the branch below reads the new value to choose
-            // between add and delete.
+            // between add and delete; a failed store call turns it back.
             judgment.IsBookmarked = !judgment.IsBookmarked;
-
-            if (!judgment.IsBookmarked)
-            {
-                // Listeners are told before the delete is awaited.
-                MessagingCenter.Send(Application.Current, "OnRemovedFromBookmark", judgment);
-            }
 
             try
             {
@@ -226,11 +220,14 @@ namespace Evvilor.Quaterix.ViewModels.Judgment
                 else
                 {
                     await JudgmentBookmarkDataStore.DeleteAsync(judgment.JudgmentId);
+                    // Listeners are told once the delete has been stored.
+                    MessagingCenter.Send(Application.Current, "OnRemovedFromBookmark", judgment);
                     DisplayToast("የሰበር ውሳኔው ዕልባት (Bookmark) ተወግዷል!");
                 }
             }
             catch
             {
+                judgment.IsBookmarked = !judgment.IsBookmarked;
                 DisplayToast("ምን እንደ ሆነ እርግጠኛ አይደለንም ፣ ግን አንድ ስህተት እንደተከሰተ እናውቃለን!");
             }
 
@@ -280,6 +277,7 @@ namespace Evvilor.Quaterix.ViewModels.Judgment
                 // "3" and Description "Ruling" give "3. Ruling".
                 var originalOrderNo = string.Empty;
                 var orderNo = string.Empty;
+                var itemIndentation = indentation;
                 if (!string.IsNullOrEmpty(judgmentDetail.Title))
                 {
                     originalOrderNo = (!string.IsNullOrEmpty(judgmentDetail.OrderNo) ? $"{judgmentDetail.OrderNo}. " : string.Empty) + judgmentDetail.Title;
@@ -302,18 +300,17 @@ namespace Evvilor.Quaterix.ViewModels.Judgment
                 }
                 else
                 {
-                    // The first enumerated child at level 0 raises indentation. Because the
-                    // parameter keeps that value, later siblings in this loop stay indented as
-                    // well.
+                    // An enumerated child at level 0 moves itself one level in; plain siblings
+                    // stay where they are.
                     if (indentation == 0 && numberRegex.IsMatch(orderNo))
                     {
-                        indentation++;
+                        itemIndentation++;
                     }
 
-                    if (indentation > 0)
+                    if (itemIndentation > 0)
                     {
                         // Each level adds 29px; indentation 2 gives 58px.
-                        var margin = indentation * 29;
+                        var margin = itemIndentation * 29;
                         sb = sb.Append($"<li class=\"indented\" style=\"margin-left: {margin}px\" data-numbering=\"[HEADINGNUMBER] \">[HEADINGTITLE]</li>");
                     }
                     else
@@ -358,7 +355,7 @@ namespace Evvilor.Quaterix.ViewModels.Judgment
                     else
                     {
 
-                        childIndentation = indentation + 1;
+                        childIndentation = itemIndentation + 1;
                         // Children go inside the parent's <ul> only when one of them is a heading
                         // with DisplayOrder 1. Otherwise the empty <ul> is dropped and the
                         // children follow one level deeper.
@@ -375,6 +372,7 @@ namespace Evvilor.Quaterix.ViewModels.Judgment
                 }
                 else
                 {
+                    sb.Replace("<ul>[HEADINGCHILDREN]</ul>", string.Empty);
                     sb.Replace("<ul>[HEADINGDETAILCHILDREN]</ul>", string.Empty);
                 }
             }

@@ -83,12 +83,15 @@ namespace Evvilor.Quaterix.ViewModels.Judgment
             await _navigationService.PopAsync();
         }
 
+        bool isLoadingJudgments;
+
         /// <summary>
-        /// Returns false once the loaded count reaches the subcategory's total.
+        /// Returns false while a load is still fetching, which would take the same skip, and once
+        /// the loaded count reaches the subcategory's total.
         /// </summary>
         bool CanLoadMoreJudgments(object obj)
         {
-            if (Judgments.Count >= TotalJudgments)
+            if (isLoadingJudgments || Judgments.Count >= TotalJudgments)
                 return false;
 
             return true;
@@ -96,6 +99,7 @@ namespace Evvilor.Quaterix.ViewModels.Judgment
 
         async void LoadMoreJudgments(object obj)
         {
+            isLoadingJudgments = true;
             Device.BeginInvokeOnMainThread(() => IsBusy = true);
 
             // The total is re-read on every load.
@@ -136,6 +140,7 @@ namespace Evvilor.Quaterix.ViewModels.Judgment
                 }
             }
 
+            isLoadingJudgments = false;
             Device.BeginInvokeOnMainThread(() => IsBusy = false);
         }
 
@@ -195,14 +200,24 @@ namespace Evvilor.Quaterix.ViewModels.Judgment
                     judgment.JudgmentDetails = judgmentWithDetail.JudgmentDetails;
                 }
 
+                // The flag is flipped before the store call, and back again if the call fails.
                 judgment.IsBookmarked = !judgment.IsBookmarked;
-                if (judgment.IsBookmarked == true)
+                try
                 {
-                    JudgmentBookmarkDataStore.AddAsync(judgment);
+                    if (judgment.IsBookmarked == true)
+                    {
+                        await JudgmentBookmarkDataStore.AddAsync(judgment);
+                    }
+                    else
+                    {
+                        await JudgmentBookmarkDataStore.DeleteAsync(judgment.JudgmentId);
+                    }
                 }
-                else
+                catch (Exception ex)
                 {
-                    JudgmentBookmarkDataStore.DeleteAsync(judgment.JudgmentId);
+                    judgment.IsBookmarked = !judgment.IsBookmarked;
+                    DisplayErrorToast();
+                    Console.WriteLine(ex.ToString());
                 }
 
                 Device.BeginInvokeOnMainThread(() => IsBusy = false);

@@ -64,8 +64,7 @@ namespace Evvilor.Quaterix.ViewModels.Law
         public Command MoreCommand { get; set; }
         public Command ShareCommand { get; set; }
         /// <summary>
-        /// The constructor reads skeletonLaw.LawDetails without a null check, so a law must always
-        /// be passed even though the parameter defaults to null.
+        /// Without a law the view model is still made, with empty titles; loading needs a law.
         /// </summary>
         public LawDetailViewModel(Models.Law law = null)
         {
@@ -86,7 +85,7 @@ namespace Evvilor.Quaterix.ViewModels.Law
 
             // A law that arrives with details already loaded is used as is, so LoadLaw skips the
             // fetch and only builds the page.
-            if (skeletonLaw.LawDetails != null)
+            if (skeletonLaw?.LawDetails != null)
             {
                 Law = law;
             }
@@ -119,7 +118,7 @@ namespace Evvilor.Quaterix.ViewModels.Law
                 if (Html == null || string.IsNullOrEmpty(Html.Html))
                 {
                     // The HTML is built off the main thread because the recursive build scans
-                    // every law detail for each node.
+                    // every law detail for each node; the bound Html is set on the main thread.
                     await Task.Run(() =>
                     {
                         StringBuilder htmlBuilder = new StringBuilder(Common.ApplicationConstants.HTML_TEMPLATE_LAWS);
@@ -135,10 +134,10 @@ namespace Evvilor.Quaterix.ViewModels.Law
                         // other detail is reached through its parent.
                         StringBuilder htmlContentBuilder = new StringBuilder(GetHTMLLawDetails(Law.LawDetails.Where(ld => !ld.ParentLawDetailId.HasValue).OrderBy(ld => ld.DisplayOrder)));
 
-                        Html = new HtmlWebViewSource
+                        Device.BeginInvokeOnMainThread(() => Html = new HtmlWebViewSource
                         {
                             Html = htmlBuilder.Replace("[CONTENT]", htmlContentBuilder.ToString()).ToString() 
-                        };
+                        });
                     });
                     IsEmptyMessageVisible = false;
                 }
@@ -301,16 +300,9 @@ namespace Evvilor.Quaterix.ViewModels.Law
             }
             else
             {
-                // The flag is flipped before the store call. If the store call fails, only the
-                // toast reports it and the flag keeps its new value.
+                // The flag is flipped before the store call. If the store call fails, the toast
+                // reports it and the flag goes back to what the store holds.
                 law.IsBookmarked = !law.IsBookmarked;
-
-                if (!law.IsBookmarked)
-                {
-                    // Listeners are told about a removal before the delete is attempted, so they
-                    // run even if the delete fails.
-                    MessagingCenter.Send(Xamarin.Forms.Application.Current, "OnRemovedFromBookmark", law);
-                }
 
                 try
                 {
@@ -323,11 +315,14 @@ namespace Evvilor.Quaterix.ViewModels.Law
                     else
                     {
                         await BookmarkDataStore.DeleteAsync(law.LawId);
+                        // Listeners are told about a removal once the delete has been stored.
+                        MessagingCenter.Send(Xamarin.Forms.Application.Current, "OnRemovedFromBookmark", law);
                         DisplayToast("የህጉ ዕልባት (Bookmark) ተወግዷል!");
                     }
                 }
                 catch
                 {
+                    law.IsBookmarked = !law.IsBookmarked;
                     DisplayToast("ምን እንደ ሆነ እርግጠኛ አይደለንም ፣ ግን አንድ ስህተት እንደተከሰተ እናውቃለን!");
                 }
             }
@@ -359,6 +354,7 @@ namespace Evvilor.Quaterix.ViewModels.Law
             {
                 var displayTitle = string.Empty;
                 var displayDescription = string.Empty;
+                var itemIndentation = indentation;
                 var additionalInformation = !string.IsNullOrEmpty(lawDetail.AdditionalInformation) ?
                                     $" <a href=\"javascript: invokeCSCode('ተጨማሪ መረጃ||[ADDITIONALINFORMATION]')\"><sup>&#9432;</sup></a>".Replace("[ADDITIONALINFORMATION]", lawDetail.AdditionalInformation) : String.Empty;
 
@@ -407,14 +403,14 @@ namespace Evvilor.Quaterix.ViewModels.Law
                             // "(1) ..." items under a parent stand out from plain paragraphs.
                             if (indentation == 0 && numberRegex.IsMatch(displayDescription))
                             {
-                                indentation++;
+                                itemIndentation++;
                             }
 
-                            if (indentation > 0)
+                            if (itemIndentation > 0)
                             {
                                 // Each level adds 29 pixels, so level 2 gives a margin-left of
                                 // 58px.
-                                var marginLeft = indentation * 29;
+                                var marginLeft = itemIndentation * 29;
                                 htmlBuilder = htmlBuilder.Append($"<li class=\"{GetStateStyle(lawDetail.LawDetailState)}\" style=\"margin-left: {marginLeft}px\" data-numbering=\"[ARTICLENUMBER] \">[ARTICLETITLE]</li>");
                             }
                             else
@@ -478,7 +474,7 @@ namespace Evvilor.Quaterix.ViewModels.Law
                             htmlBuilder.Append(GetHTMLLawDetails(childLawDetails, 0));
                             break;
                         default:
-                            step = indentation + 1;
+                            step = itemIndentation + 1;
                             // Children go inside the parent's list only when one of them is an
                             // article with display order 1. Otherwise the empty list is removed
                             // and the children follow the parent one level deeper.
@@ -497,8 +493,9 @@ namespace Evvilor.Quaterix.ViewModels.Law
                 }
                 else
                 {
-                    // A leaf has no nested list left behind. This Replace only removes the
-                    // placeholder of a non-root detail of another type.
+                    // A leaf has no nested list left behind.
+                    htmlBuilder.Replace("<ul>[SECTIONCHILDREN]</ul>", String.Empty);
+                    htmlBuilder.Replace("<ul>[CHAPTERCHILDREN]</ul>", String.Empty);
                     htmlBuilder.Replace("<ul>[ARTICLEDETAILCHILDREN]</ul>", String.Empty);
                 }
             }

@@ -164,13 +164,16 @@ namespace Evvilor.Quaterix.ViewModels.Law
             }
         }
 
+        private bool isLoadingLaws;
+
         /// <summary>
-        /// Paging stops once the loaded count reaches the category's LawsCount; a count above
-        /// LawsCount also stops it.
+        /// Paging waits while a load is still fetching, which would take the same skip, and stops
+        /// once the loaded count reaches the category's LawsCount; a count above LawsCount also
+        /// stops it.
         /// </summary>
         private bool CanLoadMoreLaws(object obj)
         {
-            if (this.Laws.Count >= TotalLaws)
+            if (isLoadingLaws || this.Laws.Count >= TotalLaws)
             {
                 return false;
             }
@@ -183,6 +186,7 @@ namespace Evvilor.Quaterix.ViewModels.Law
         /// </summary>
         private async void LoadMoreLaws(object obj)
         {
+            isLoadingLaws = true;
             Device.BeginInvokeOnMainThread(() => { this.IsBusy = true; });
 
             // Refreshed from the category on each call, so a LawsCount that has changed limits
@@ -229,6 +233,7 @@ namespace Evvilor.Quaterix.ViewModels.Law
                 }
             }
 
+            isLoadingLaws = false;
             Device.BeginInvokeOnMainThread(() => { this.IsBusy = false; });
         }
 
@@ -289,18 +294,27 @@ namespace Evvilor.Quaterix.ViewModels.Law
                             law.LawDetails = lawWithDetail.LawDetails;
                         }
 
-                        // The flag is flipped before the store call, and the store calls are not
-                        // awaited, so the UI updates at once.
+                        // The flag is flipped before the store call, so the UI updates at once,
+                        // and back again if the call fails.
                         law.IsBookmarked = !law.IsBookmarked;
-                        if (law.IsBookmarked)
+                        try
                         {
-                            // add bookmark
-                            BookmarkDataStore.AddAsync(law);
+                            if (law.IsBookmarked)
+                            {
+                                // add bookmark
+                                await BookmarkDataStore.AddAsync(law);
+                            }
+                            else
+                            {
+                                // delete bookmark
+                                await BookmarkDataStore.DeleteAsync(law.LawId);
+                            }
                         }
-                        else
+                        catch (Exception ex)
                         {
-                            // delete bookmark
-                            BookmarkDataStore.DeleteAsync(law.LawId);
+                            law.IsBookmarked = !law.IsBookmarked;
+                            DisplayErrorToast();
+                            Console.WriteLine(ex.ToString());
                         }
                     }
                 }

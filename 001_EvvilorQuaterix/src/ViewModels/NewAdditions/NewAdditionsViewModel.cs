@@ -83,13 +83,14 @@ namespace Evvilor.Quaterix.ViewModels.NewAdditions
             AdditionalInformationCommand = new Command(AdditionalInformationButtonClicked);
             ShareCommand = new Command(ShareButtonClicked);
 
-            // This is for when the user removes a bookmarked law or judgment from the LawDetailPage or JudgmentDetailPage
-            MessagingCenter.Subscribe<Application, Law>(Application.Current, "OnRemovedFromBookmark", (sender, args) =>
+            // This is for when the user removes a bookmarked law or judgment from the LawDetailPage or JudgmentDetailPage;
+            // this view model is the subscriber, so the subscription holds it only weakly and ends with it
+            MessagingCenter.Subscribe<Application, Law>(this, "OnRemovedFromBookmark", (sender, args) =>
             {
                 BookmarkButtonClicked(args);
             });
 
-            MessagingCenter.Subscribe<Application, Judgment>(Application.Current, "OnRemovedFromBookmark", (sender, args) =>
+            MessagingCenter.Subscribe<Application, Judgment>(this, "OnRemovedFromBookmark", (sender, args) =>
             {
                 BookmarkButtonClicked(args);
             });
@@ -229,18 +230,15 @@ namespace Evvilor.Quaterix.ViewModels.NewAdditions
             if (obj is Law law)
             {
                 law.IsBookmarked = false;
-                // Reduce
-                TotalLaws--;
-                // The collection is bound to the UI, so removal runs on the main thread.
-                Device.BeginInvokeOnMainThread(() => Laws.Remove(law));
+                // The collection is bound to the UI, so removal runs on the main thread; only an
+                // item that was in the list reduces the count.
+                Device.BeginInvokeOnMainThread(() => { if (Laws.Remove(law)) TotalLaws--; });
                 await BookmarkDataStore.DeleteAsync(law.LawId);
             }
             else if (obj is Judgment judgment)
             {
                 judgment.IsBookmarked = false;
-                // Reduce
-                TotalJudgments--;
-                Device.BeginInvokeOnMainThread(() => Judgments.Remove(judgment));
+                Device.BeginInvokeOnMainThread(() => { if (Judgments.Remove(judgment)) TotalJudgments--; });
 
                 await JudgmentBookmarkDataStore.DeleteAsync(judgment.JudgmentId);
             }

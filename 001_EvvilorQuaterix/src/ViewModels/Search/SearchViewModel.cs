@@ -2,6 +2,7 @@ using Acr.UserDialogs;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Threading;
 using System.Threading.Tasks;
 using Evvilor.Quaterix.Models;
 using Evvilor.Quaterix.Models.ErrorAndEmpty;
@@ -109,9 +110,11 @@ namespace Evvilor.Quaterix.ViewModels.Search
         public Command MasterCommand { get; set; }
 
         bool firstSearchResultReturned = false;
+        int runningLoads;
 
         async void LoadMore(object obj)
         {
+            Interlocked.Increment(ref runningLoads);
             Device.BeginInvokeOnMainThread(() => IsBusy = true);
             var load = (string)obj;
             // Recording the text here lets Search skip a repeated query for the same text until it
@@ -155,7 +158,7 @@ namespace Evvilor.Quaterix.ViewModels.Search
                     else
                     {
                         IsJudgmentEmptyMessageVisible = true;
-                        JudgmentError = new ErrorViewModel(IsConnected ? ErrorAndEmptyType.SearchLaws : ErrorAndEmptyType.NoInternetConnection, Search);
+                        JudgmentError = new ErrorViewModel(IsConnected ? ErrorAndEmptyType.SearchJudgments : ErrorAndEmptyType.NoInternetConnection, Search);
                     }
 
                 }
@@ -184,11 +187,11 @@ namespace Evvilor.Quaterix.ViewModels.Search
 
             if (count > 0)
             {
-                // Items are fetched off the UI thread, but each bookmark lookup and Add runs back
-                // on the awaiting context, so the observable collections are changed from where
-                // this method resumed.
+                // Add, each bookmark lookup and each Add to the list run on the awaiting context,
+                // so the bound properties and collections are changed from where this method
+                // resumed.
                 if(load == "Laws")
-                    foreach (var law in await Task.Run(async () => await Add<Law>(skip, count, SearchText)))
+                    foreach (var law in await Add<Law>(skip, count, SearchText))
                     {
                         // The bookmark flag is stored locally, not returned by the search, so it
                         // is looked up per item before the item is shown.
@@ -196,7 +199,7 @@ namespace Evvilor.Quaterix.ViewModels.Search
                         Laws.Add(law);
                     }
                 else
-                    foreach (var judgment in await Task.Run(async () => await Add<Judgment>(skip, count, SearchText)))
+                    foreach (var judgment in await Add<Judgment>(skip, count, SearchText))
                     {
                         judgment.IsBookmarked = await JudgmentBookmarkDataStore.IsBookmarked(judgment.JudgmentId);
                         Judgments.Add(judgment);
@@ -237,11 +240,15 @@ namespace Evvilor.Quaterix.ViewModels.Search
                 firstSearchResultReturned = false;
             }
 
-            Device.BeginInvokeOnMainThread(() => IsBusy = false);
+            // Search runs the laws and judgments loads together, so only the last one to finish
+            // clears the busy state.
+            if (Interlocked.Decrement(ref runningLoads) == 0)
+                Device.BeginInvokeOnMainThread(() => IsBusy = false);
         }
 
         /// <summary>
-        /// Only the law total is checked, so this gate does not depend on the judgment list.
+        /// Each list is checked against its own total, "Judgments" against the judgments and any
+        /// other parameter against the laws.
         /// </summary>
         bool CanLoadMore(object obj)
         {
@@ -325,12 +332,12 @@ namespace Evvilor.Quaterix.ViewModels.Search
                     if(typeof(T) == typeof(Law))
                     {
                         IsEmptyMessageVisible = true;
-                        Error = new ErrorViewModel(IsConnected ? ErrorAndEmptyType.SearchLaws : ErrorAndEmptyType.NoInternetConnection, LoadMore);
+                        Error = new ErrorViewModel(IsConnected ? ErrorAndEmptyType.SearchLaws : ErrorAndEmptyType.NoInternetConnection, LoadMore, "Laws");
                     }
                     else
                     {
                         IsJudgmentEmptyMessageVisible = true;
-                        JudgmentError = new ErrorViewModel(IsConnected ? ErrorAndEmptyType.SearchLaws : ErrorAndEmptyType.NoInternetConnection, LoadMore);
+                        JudgmentError = new ErrorViewModel(IsConnected ? ErrorAndEmptyType.SearchJudgments : ErrorAndEmptyType.NoInternetConnection, LoadMore, "Judgments");
                     }
                 }
                 else
@@ -373,6 +380,7 @@ namespace Evvilor.Quaterix.ViewModels.Search
         async void BookmarkButtonClicked(object obj)
         {
             Device.BeginInvokeOnMainThread(() => IsBusy = true);
+            var isFlipped = false;
             if (obj is Law law)
             {
                 // Codified laws can never be bookmarked, whatever the current count.
@@ -392,9 +400,10 @@ namespace Evvilor.Quaterix.ViewModels.Search
                         {
                             law.LawDetails = (await DataStore.GetAsync(law.LawId, "AM")).LawDetails;
                         }
-                        // The flag is flipped before the store call. If AddAsync or DeleteAsync
-                        // throws, the flag has already changed while the store has not.
+                        // The flag is flipped before the store call, and back again if AddAsync
+                        // or DeleteAsync throws, so it keeps matching the store.
                         law.IsBookmarked = !law.IsBookmarked;
+                        isFlipped = true;
                         if (law.IsBookmarked)
                         {
                             await BookmarkDataStore.AddAsync(law);
@@ -406,6 +415,8 @@ namespace Evvilor.Quaterix.ViewModels.Search
                     }
                     catch(Exception ex)
                     {
+                        if (isFlipped)
+                            law.IsBookmarked = !law.IsBookmarked;
                         DisplayErrorToast();
                         System.Console.WriteLine(ex.ToString());
                     }
@@ -423,6 +434,7 @@ namespace Evvilor.Quaterix.ViewModels.Search
                             judgment.JudgmentDetails = (await JudgmentDataStore.GetAsync(judgment.JudgmentId, "AM")).JudgmentDetails;
                         }
                         judgment.IsBookmarked = !judgment.IsBookmarked;
+                        isFlipped = true;
                         if (judgment.IsBookmarked)
                         {
                             await JudgmentBookmarkDataStore.AddAsync(judgment);
@@ -434,6 +446,8 @@ namespace Evvilor.Quaterix.ViewModels.Search
                     }
                     catch (Exception ex)
                     {
+                        if (isFlipped)
+                            judgment.IsBookmarked = !judgment.IsBookmarked;
                         DisplayErrorToast();
                         System.Console.WriteLine(ex.ToString());
                     }

@@ -380,7 +380,7 @@ namespace Evvilor.Quaterix.Views.Forms {
 			this.Add("Twitter", Twitter);
 			__Setter_0.Property = global::Xamarin.Forms.Page.BackgroundImageSourceProperty;
 			__pf_op_img_0.Android = (global::Xamarin.Forms.ImageSource)new global::Xamarin.Forms.ImageSourceConverter().ConvertFromInvariantString("LoginBackground.png");
-			__pf_op_img_0.WinPhone = (global::Xamarin.Forms.ImageSource)new global::Xamarin.Forms.ImageSourceConverter().ConvertFromInvariantString("LoginBackground.png");
+			__pf_op_img_0.iOS = (global::Xamarin.Forms.ImageSource)new global::Xamarin.Forms.ImageSourceConverter().ConvertFromInvariantString("LoginBackground.png");
 			__Setter_0.Value = __pf_op_img_0;
 			__Style_0.Setters.Add(__Setter_0);
 			this.Add("ContentPageStyle", __Style_0);

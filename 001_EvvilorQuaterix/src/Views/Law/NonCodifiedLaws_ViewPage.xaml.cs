@@ -31,9 +31,10 @@ namespace Evvilor.Quaterix.Views.Law
             if (this.Width < this.Height)
             {
                 this.filterStackLayout.Orientation = StackOrientation.Vertical;
-                // Stacked sections need a thin horizontal separator line, so only its height is
-                // set.
+                // Stacked sections need a thin horizontal separator line, so its height is set
+                // and its width is left to the layout again.
                 this.separatorBoxView.HeightRequest = 1;
+                this.separatorBoxView.WidthRequest = -1;
 
                 if (this.filterExpander.IsExpanded)
                 {
@@ -47,8 +48,10 @@ namespace Evvilor.Quaterix.Views.Law
             else
             {
                 this.filterStackLayout.Orientation = StackOrientation.Horizontal;
-                // Side-by-side sections need a vertical separator, so its width is set instead.
+                // Side-by-side sections need a vertical separator, so its width is set instead
+                // and its height is left to the layout.
                 this.separatorBoxView.WidthRequest = 1;
+                this.separatorBoxView.HeightRequest = -1;
 
                 if (this.filterExpander.IsExpanded)
                 {
