@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
 using Evvilor.Quaterix.Models;
@@ -75,6 +77,30 @@ namespace Evvilor.Quaterix.Tests
             Assert.True(viewModel.IsConnected);
             Assert.Contains("ውይ ፣ የበይነመረብ ግንኙነት የሌለዎት ይመስላል :(", UserDialogs.Toasts.Skip(toasts));
             Assert.Contains("የበይነመረብ ግንኙነትዎ ተመልሷል :)", UserDialogs.Toasts.Skip(toasts));
+        }
+
+        [Fact]
+        public async Task APageSwitchedAwayFromLetsItsViewModelGo()
+        {
+            TestApp.Start();
+            TestApp.Press(TestApp.Top, "AboutUs");
+            await TestApp.Until(() => TestApp.Top is MainPage);
+            var viewModel = SwitchAway((MainPage)TestApp.Top);
+
+            await TestApp.Until(() =>
+            {
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+                return !viewModel.IsAlive;
+            }, 5);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static WeakReference SwitchAway(MainPage main)
+        {
+            var viewModel = new WeakReference(main.Detail.BindingContext);
+            main.NavigateTo(MenuItemType.Search);
+            return viewModel;
         }
     }
 }

@@ -43,6 +43,19 @@ namespace Evvilor.Quaterix.Tests
         }
 
         [Fact]
+        public void ChildCategoriesAssignedLaterReachTheViewsBoundToThem()
+        {
+            TestApp.Start();
+            var category = new LawCategory();
+            var label = new Label { BindingContext = category };
+            label.SetBinding(Label.TextProperty, "ChildLawCategories.Count");
+
+            category.ChildLawCategories = new System.Collections.ObjectModel.ObservableCollection<LawCategory> { new LawCategory() };
+
+            Assert.Equal("1", label.Text);
+        }
+
+        [Fact]
         public async Task CodifiedLawsShowTheCodifiedTree()
         {
             var (_, tree) = await Open("CodifiedLaws");

@@ -64,8 +64,10 @@ namespace Evvilor.Quaterix.Tests
             Assert.Matches("<li id=\"judgmentdetail_5\\d\\d\" class=\"heading\">[^<]*<br />", html);
             Assert.Contains("invokeCSCode('||", html);
             Assert.DoesNotContain("[HEADING", html);
+            Assert.Matches("class=\"heading\">ጭብጥ<br /></li><li id=\"judgmentdetail_5\\d\\d\" class=\"heading\">ውሳኔ<br />", html);
             Assert.DoesNotContain("[[", html);
             Assert.Contains(string.Join("<br />", viewModel.Judgment.Justices), html);
+            Assert.Null(new JudgmentDetailViewModel().Judgment);
         }
 
         [Fact]
@@ -78,7 +80,7 @@ namespace Evvilor.Quaterix.Tests
             await new BookmarkDataStore().AddAsync(new Law { LawId = 2 });
 
             list.LoadMore();
-            await TestApp.Until(() => viewModel.Judgments.Count == 20);
+            await TestApp.Until(() => viewModel.Judgments.Count == 20 && !viewModel.IsBusy);
             list.LoadMore();
             await TestApp.Until(() => viewModel.Judgments.Count == 23);
             Assert.False(list.LoadMore());

@@ -100,7 +100,7 @@ namespace Evvilor.Quaterix.Tests
         {
             TestApp.Start();
             var store = new BookmarkDataStore();
-            await store.DeleteAsync(30);
+            await LawsPageTests.ClearBookmarks();
             var (page, viewModel) = await OpenLaw30();
             await TestApp.Until(() => viewModel.Html != null && !viewModel.IsBusy);
             Law removed = null;
@@ -109,12 +109,13 @@ namespace Evvilor.Quaterix.Tests
             viewModel.BookmarkCommand.Execute(null);
             await TestApp.Until(async () => await store.IsBookmarked(30));
             viewModel.BookmarkCommand.Execute(null);
-            await TestApp.Until(async () => !await store.IsBookmarked(30));
+            await TestApp.Until(() => removed != null);
             MessagingCenter.Unsubscribe<Application, Law>(this, "OnRemovedFromBookmark");
             viewModel.ShareCommand.Execute(null);
             await TestApp.Until(() => !viewModel.IsBusy);
 
             Assert.Equal(30, removed.LawId);
+            Assert.False(await store.IsBookmarked(30));
             Assert.Equal($"https://{App.DomainName}/laws?id=30", Share.LastRequest.Uri);
             Assert.Contains(FormsHost.AppLinks, l => l.AppLinkUri.ToString() == $"https://{App.DomainName}/laws?id=30");
         }

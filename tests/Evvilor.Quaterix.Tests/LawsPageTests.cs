@@ -42,7 +42,7 @@ namespace Evvilor.Quaterix.Tests
             return (page, (LawsViewModel)page.BindingContext, page.FindByName<LawsListCustomView>("lawsListCustomView").FindByName<SfListView>("listView"));
         }
 
-        static async Task ClearBookmarks()
+        internal static async Task ClearBookmarks()
         {
             var store = new BookmarkDataStore();
             foreach (var law in (await store.GetListAsync(0, 100)).ToList())
@@ -55,7 +55,7 @@ namespace Evvilor.Quaterix.Tests
             var (page, viewModel, list) = await OpenLaws("Laws", 1, 12);
 
             Assert.True(list.LoadMore());
-            await TestApp.Until(() => viewModel.Laws.Count == 20);
+            await TestApp.Until(() => viewModel.Laws.Count == 20 && !viewModel.IsBusy);
             Assert.True(list.LoadMore());
             await TestApp.Until(() => viewModel.Laws.Count == 25);
             Assert.False(list.LoadMore());
