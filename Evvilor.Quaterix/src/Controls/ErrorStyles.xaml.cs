@@ -2,7 +2,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 
-namespace App4.Views.ErrorAndEmpty
+namespace Evvilor.Quaterix.Controls
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     [Preserve(AllMembers = true)]
