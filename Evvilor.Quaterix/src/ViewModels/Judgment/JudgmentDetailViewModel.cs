@@ -180,8 +180,8 @@ namespace Evvilor.Quaterix.ViewModels.Judgment
 
         async void BackToMaster()
         {
-            PageService _navigationService = new PageService();
-            await _navigationService.PopAsync();
+            PageService pageService = new PageService();
+            await pageService.PopAsync();
         }
 
         void MoreMenuButtonClicked()
@@ -198,8 +198,8 @@ namespace Evvilor.Quaterix.ViewModels.Judgment
 
             // This is true only when adding a sixth bookmark, because five are already stored.
             // Removing an existing bookmark always proceeds.
-            var isBookmarkable = !judgment.IsBookmarked && await JudgmentBookmarkDataStore.GetCountAsync() >= 5;
-            if (isBookmarkable)
+            var isMaxReached = !judgment.IsBookmarked && await JudgmentBookmarkDataStore.GetCountAsync() >= 5;
+            if (isMaxReached)
             {
                 await Application.Current.MainPage.DisplayAlert("ዕልባት/Bookmark", "ከአምስት ውሳኔዎች በላይ ዕልባት ማድረግ አይችሉም! ይህን አገልግሎት ለመጠቀም እባኮትን ለዋና ስሪቱ ይመዝገቡ።", "እሺ");
                 Device.BeginInvokeOnMainThread(() => IsBusy = false);
@@ -272,20 +272,19 @@ namespace Evvilor.Quaterix.ViewModels.Judgment
 
             foreach (var judgmentDetail in rootJudgmentDetails.OrderBy(rjd => rjd.DisplayOrder))
             {
-                // Despite their names, originalOrderNo holds the title text and orderNo the
-                // description text. Each gets a "OrderNo. " prefix when OrderNo is set: OrderNo
-                // "3" and Description "Ruling" give "3. Ruling".
-                var originalOrderNo = string.Empty;
-                var orderNo = string.Empty;
+                // Each text gets a "OrderNo. " prefix when OrderNo is set: OrderNo "3" and
+                // Description "Ruling" give "3. Ruling".
+                var displayTitle = string.Empty;
+                var displayDescription = string.Empty;
                 var itemIndentation = indentation;
                 if (!string.IsNullOrEmpty(judgmentDetail.Title))
                 {
-                    originalOrderNo = (!string.IsNullOrEmpty(judgmentDetail.OrderNo) ? $"{judgmentDetail.OrderNo}. " : string.Empty) + judgmentDetail.Title;
+                    displayTitle = (!string.IsNullOrEmpty(judgmentDetail.OrderNo) ? $"{judgmentDetail.OrderNo}. " : string.Empty) + judgmentDetail.Title;
                 }
 
                 if (!string.IsNullOrEmpty(judgmentDetail.Description))
                 {
-                    orderNo = (!string.IsNullOrEmpty(judgmentDetail.OrderNo) ? $"{judgmentDetail.OrderNo}. " : string.Empty) + judgmentDetail.Description;
+                    displayDescription = (!string.IsNullOrEmpty(judgmentDetail.OrderNo) ? $"{judgmentDetail.OrderNo}. " : string.Empty) + judgmentDetail.Description;
                 }
 
                 if (judgmentDetail.JudgmentDetailType == JudgmentDetailType.Heading)
@@ -302,7 +301,7 @@ namespace Evvilor.Quaterix.ViewModels.Judgment
                 {
                     // An enumerated child at level 0 moves itself one level in; plain siblings
                     // stay where they are.
-                    if (indentation == 0 && numberRegex.IsMatch(orderNo))
+                    if (indentation == 0 && numberRegex.IsMatch(displayDescription))
                     {
                         itemIndentation++;
                     }
@@ -323,16 +322,16 @@ namespace Evvilor.Quaterix.ViewModels.Judgment
                 // They rely on every earlier item's tokens having been filled already.
                 if (judgmentDetail.JudgmentDetailType == JudgmentDetailType.Heading)
                 {
-                    sb.Replace("[HEADINGNUMBER]", originalOrderNo ?? "");
-                    sb.Replace("[HEADINGTITLE]", orderNo ?? "");
+                    sb.Replace("[HEADINGNUMBER]", displayTitle ?? "");
+                    sb.Replace("[HEADINGTITLE]", displayDescription ?? "");
                 }
                 else
                 {
                     // When nothing matches, the number is empty and the whole text becomes the
                     // title.
-                    sb.Replace("[HEADINGNUMBER]", numberRegex.Match(orderNo).Value);
-                    sb.Replace("[HEADINGTITLE]", numberRegex.Replace(orderNo ?? "", string.Empty).Trim());
-                    sb.Replace("[HEADINGDETAIL]", orderNo ?? "");
+                    sb.Replace("[HEADINGNUMBER]", numberRegex.Match(displayDescription).Value);
+                    sb.Replace("[HEADINGTITLE]", numberRegex.Replace(displayDescription ?? "", string.Empty).Trim());
+                    sb.Replace("[HEADINGDETAIL]", displayDescription ?? "");
                 }
 
                 // This query is deferred and rescans all details on each use.

@@ -79,8 +79,8 @@ namespace Evvilor.Quaterix.ViewModels.Judgment
 
         async void BackToMaster(object obj)
         {
-            PageService _navigationService = new PageService();
-            await _navigationService.PopAsync();
+            PageService pageService = new PageService();
+            await pageService.PopAsync();
         }
 
         bool isLoadingJudgments;
@@ -107,14 +107,14 @@ namespace Evvilor.Quaterix.ViewModels.Judgment
 
             // The parameter "ReloadJudgments" restarts at 0 and replaces the list. Any other
             // parameter appends after the items already loaded.
-            var theSkip = (obj is string && ((string)obj) == "ReloadJudgments") ? 0 : Judgments.Count;
+            var skip = obj is "ReloadJudgments" ? 0 : Judgments.Count;
             // With a total of 45: loaded 20 requests 20, and loaded 40 requests 5. When skip
             // reaches the total the count is zero or below, and nothing is fetched.
-            var theCount = (theSkip + 20) >= TotalJudgments ? TotalJudgments - theSkip : 20;
+            var take = (skip + 20) >= TotalJudgments ? TotalJudgments - skip : 20;
 
-            if (theCount > 0)
+            if (take > 0)
             {
-                var newSetOfJudgments = await AddJudgments(theSkip, theCount, JudgmentCategory.JudgmentCategoryId, JudgmentSubCategory.JudgmentCategoryId);
+                var newSetOfJudgments = await AddJudgments(skip, take, JudgmentCategory.JudgmentCategoryId, JudgmentSubCategory.JudgmentCategoryId);
 
                 if (newSetOfJudgments != null)
                 {
@@ -124,7 +124,7 @@ namespace Evvilor.Quaterix.ViewModels.Judgment
                         itm.IsBookmarked = await JudgmentBookmarkDataStore.IsBookmarked(itm.JudgmentId);
                     }
 
-                    if (obj is string && ((string)obj) == "ReloadJudgments")
+                    if (obj is "ReloadJudgments")
                     {
                         // On reload the collection instance is replaced, so bindings receive a new
                         // collection through SetProperty.
@@ -167,8 +167,8 @@ namespace Evvilor.Quaterix.ViewModels.Judgment
                 Device.BeginInvokeOnMainThread(() => IsBusy = true);
 
                 // This is the same five-bookmark limit as the detail screen.
-                var isBookmarkable = !judgment.IsBookmarked && await JudgmentBookmarkDataStore.GetCountAsync() >= 5;
-                if (isBookmarkable)
+                var isMaxReached = !judgment.IsBookmarked && await JudgmentBookmarkDataStore.GetCountAsync() >= 5;
+                if (isMaxReached)
                 {
                     Device.BeginInvokeOnMainThread(() => IsBusy = false);
 
@@ -249,12 +249,12 @@ namespace Evvilor.Quaterix.ViewModels.Judgment
         /// shows the error view, whose retry reloads from the start. Otherwise only a toast is
         /// shown.
         /// </summary>
-        async Task<List<Models.Judgment>> AddJudgments(int skip, int count, int jugmentCategoryId, int judgmentSubCategoryId)
+        async Task<List<Models.Judgment>> AddJudgments(int skip, int count, int judgmentCategoryId, int judgmentSubCategoryId)
         {
             List<Models.Judgment> judgments;
             try
             {
-                var fetchedJudgments = await JudgmentDataStore.GetListAsync(skip, count, jugmentCategoryId, judgmentSubCategoryId, "AM");
+                var fetchedJudgments = await JudgmentDataStore.GetListAsync(skip, count, judgmentCategoryId, judgmentSubCategoryId, "AM");
                 IsEmptyMessageVisible = false;
 
                 judgments = new List<Models.Judgment>(fetchedJudgments);
