@@ -193,8 +193,7 @@ namespace Evvilor.Quaterix.ViewModels.Law
             // this page.
             TotalLaws = LawCategory.LawsCount;
 
-            int skip = (obj is string && ((string)obj ==
-                "ReloadLaws")) ? 0 : Laws.Count;
+            int skip = obj is "ReloadLaws" ? 0 : Laws.Count;
 
             // Trims the last page to the remainder, for example skip 40 of 47 gives take 7; take
             // is zero or negative once everything is loaded, and then nothing is fetched.
@@ -217,7 +216,7 @@ namespace Evvilor.Quaterix.ViewModels.Law
                         law.IsBookmarked = await BookmarkDataStore.IsBookmarked(law.LawId);
                     }
 
-                    if (obj is string && ((string)obj == "ReloadLaws"))
+                    if (obj is "ReloadLaws")
                     {
                         // A reload gets a new collection rather than a clear and refill, so the
                         // view rebinds once.

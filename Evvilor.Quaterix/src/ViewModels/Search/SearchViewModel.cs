@@ -288,11 +288,11 @@ namespace Evvilor.Quaterix.ViewModels.Search
             Device.BeginInvokeOnMainThread(() => IsBusy = true);
             // Expects Syncfusion ItemTappedEventArgs; any other argument fails on the cast before
             // navigation.
-            var law = (obj as Syncfusion.ListView.XForms.ItemTappedEventArgs).ItemData;
-            if (law is Law)
-                await Application.Current.MainPage.Navigation.PushAsync(new LawDetailPage(new LawDetailViewModel(law as Law)));
-            else if (law is Judgment)
-                await Application.Current.MainPage.Navigation.PushAsync(new JudgmentDetailPage(new JudgmentDetailViewModel(law as Judgment)));
+            var item = (obj as Syncfusion.ListView.XForms.ItemTappedEventArgs).ItemData;
+            if (item is Law law)
+                await Application.Current.MainPage.Navigation.PushAsync(new LawDetailPage(new LawDetailViewModel(law)));
+            else if (item is Judgment judgment)
+                await Application.Current.MainPage.Navigation.PushAsync(new JudgmentDetailPage(new JudgmentDetailViewModel(judgment)));
             Device.BeginInvokeOnMainThread(() => IsBusy = false);
         }
 
