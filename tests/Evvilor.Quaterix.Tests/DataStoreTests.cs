@@ -126,9 +126,9 @@ namespace Evvilor.Quaterix.Tests
         {
             var json = JsonHelper.SerializeResponse(new Law { LawId = 7, Title = "ሕግ" });
 
-            Assert.Equal("ሕግ", JsonHelper.DesserializeResponse<Law>(json).Title);
-            Assert.Null(JsonHelper.DesserializeResponse<Law>("null"));
-            Assert.ThrowsAny<Newtonsoft.Json.JsonException>(() => JsonHelper.DesserializeResponse<Law>("{"));
+            Assert.Equal("ሕግ", JsonHelper.DeserializeResponse<Law>(json).Title);
+            Assert.Null(JsonHelper.DeserializeResponse<Law>("null"));
+            Assert.ThrowsAny<Newtonsoft.Json.JsonException>(() => JsonHelper.DeserializeResponse<Law>("{"));
         }
 
         [Fact]

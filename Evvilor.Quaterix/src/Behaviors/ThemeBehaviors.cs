@@ -5,7 +5,7 @@ namespace Evvilor.Quaterix.Behaviors
     /// <summary>
     /// Gives a label the theme's text colour, following the theme when its keys change.
     /// </summary>
-    public class ThemeLableBehavior : Behavior<Label>
+    public class ThemeLabelBehavior : Behavior<Label>
     {
         protected override void OnAttachedTo(Label bindable)
         {

@@ -10,7 +10,7 @@ namespace Evvilor.Quaterix.Helpers
     public static class JsonHelper
     {
         /// <summary>
-        /// Serilalize response.
+        /// Serialize response.
         /// </summary>
         /// <returns>serialized response.</returns>
         /// <param name="responseBody">The object to serialize.</param>
@@ -27,7 +27,7 @@ namespace Evvilor.Quaterix.Helpers
         /// <returns>deserialized object.</returns>
         /// <param name="responseBody">Response body.</param>
         /// <typeparam name="T">The 1st type parameter.</typeparam>
-        public static T DesserializeResponse<T>(string responseBody)
+        public static T DeserializeResponse<T>(string responseBody)
         {
             // Returns default(T) when the body is null-valued JSON such as "null"; malformed JSON
             // throws a JsonReaderException.

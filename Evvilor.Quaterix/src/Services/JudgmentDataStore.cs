@@ -55,11 +55,11 @@ namespace Evvilor.Quaterix.Services
                 .ExecuteAsync(async () =>
                 {
                     executionCount++;
-                    var judmentBackendService = RestService.For<IJudgmentBackendService>(ApplicationConstants.GetHostURL(executionCount));
+                    var judgmentBackendService = RestService.For<IJudgmentBackendService>(ApplicationConstants.GetHostURL(executionCount));
                     // Sends the stored "ApplicationId" preference, and Guid.Parse throws
                     // FormatException when it is not a valid GUID, which includes the empty
                     // default; that exception is not retried.
-                    return await judmentBackendService.GetJudgment(judgmentId, language, Guid.Parse(Preferences.Get("ApplicationId", string.Empty)));
+                    return await judgmentBackendService.GetJudgment(judgmentId, language, Guid.Parse(Preferences.Get("ApplicationId", string.Empty)));
                 });
             await Barrel.Current.AddAsync(cacheKey, judgment, TimeSpan.FromDays(1));
 

@@ -134,7 +134,7 @@ namespace Evvilor.Quaterix.ViewModels
         #endregion
         #endregion
 
-        #region Connectiviy
+        #region Connectivity
         public bool IsConnected
         {
             get { return isConnected; }
