@@ -34,11 +34,11 @@ namespace Evvilor.Quaterix.Controls
             // The special-text label and the button's Command stay bound to Error.
             if (retryParameter == "Judgments")
             {
-                errorImage.SetBinding(SVGImage.SourceProperty, "JudgmentError.ImagePath", BindingMode.Default, (IValueConverter)null);
-                headerLabel.SetBinding(Label.TextProperty, "JudgmentError.Header", BindingMode.Default, (IValueConverter)null);
-                contentLabel.SetBinding(Label.TextProperty, "JudgmentError.Content", BindingMode.Default, (IValueConverter)null);
-                tryAgainOrGoBackButton.SetBinding(Syncfusion.XForms.Buttons.SfButton.TextProperty, "JudgmentError.ButtonText", BindingMode.Default, (IValueConverter)null);
-                tryAgainOrGoBackButton.SetBinding(VisualElement.IsVisibleProperty, "JudgmentError.IsButtonVisible", BindingMode.Default, (IValueConverter)null);
+                errorImage.SetBinding(SVGImage.SourceProperty, "JudgmentError.ImagePath");
+                headerLabel.SetBinding(Label.TextProperty, "JudgmentError.Header");
+                contentLabel.SetBinding(Label.TextProperty, "JudgmentError.Content");
+                tryAgainOrGoBackButton.SetBinding(Syncfusion.XForms.Buttons.SfButton.TextProperty, "JudgmentError.ButtonText");
+                tryAgainOrGoBackButton.SetBinding(VisualElement.IsVisibleProperty, "JudgmentError.IsButtonVisible");
             }
         }
 

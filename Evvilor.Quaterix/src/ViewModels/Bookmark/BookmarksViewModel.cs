@@ -232,9 +232,9 @@ namespace Evvilor.Quaterix.ViewModels.Bookmark
         {
             foreach (Page page in Application.Current.MainPage.Navigation.NavigationStack)
             {
-                if (page is FlyoutPage)
+                if (page is FlyoutPage flyoutPage)
                 {
-                    (page as FlyoutPage).IsPresented = true;
+                    flyoutPage.IsPresented = true;
                     break;
                 }
             }
@@ -279,11 +279,11 @@ namespace Evvilor.Quaterix.ViewModels.Bookmark
             Device.BeginInvokeOnMainThread(() => IsBusy = true);
             var args = obj as Syncfusion.ListView.XForms.ItemTappedEventArgs;
 
-            if ((args.ItemData as Law) is Law law)
+            if (args.ItemData is Law law)
             {
                 await Application.Current.MainPage.Navigation.PushAsync(new LawDetailPage(new LawDetailViewModel(law)), true);
             }
-            else if ((args.ItemData as Judgment) is Judgment judgment)
+            else if (args.ItemData is Judgment judgment)
             {
                 await Application.Current.MainPage.Navigation.PushAsync(new JudgmentDetailPage(new JudgmentDetailViewModel(judgment)), true);
             }

@@ -76,14 +76,14 @@ namespace Evvilor.Quaterix.ViewModels.Calculator
             {
                 string textToCopy = string.Empty;
 
-                if (obj is decimal)
+                if (obj is decimal decimalValue)
                 {
-                    textToCopy = ((decimal)obj).ToString("#,##0.00");
+                    textToCopy = decimalValue.ToString("#,##0.00");
                 }
 
-                else if (obj is double)
+                else if (obj is double doubleValue)
                 {
-                    textToCopy = ((double)obj).ToString("#,##0.00");
+                    textToCopy = doubleValue.ToString("#,##0.00");
                 }
 
                 else
@@ -109,9 +109,9 @@ namespace Evvilor.Quaterix.ViewModels.Calculator
                 bool checkText = decimal.TryParse(await Clipboard.GetTextAsync(), out decimal textValue);
                 if (checkText)
                 {
-                    if (obj is Syncfusion.SfNumericTextBox.XForms.SfNumericTextBox)
+                    if (obj is Syncfusion.SfNumericTextBox.XForms.SfNumericTextBox numericTextBox)
                     {
-                        (obj as Syncfusion.SfNumericTextBox.XForms.SfNumericTextBox).Value = textValue;
+                        numericTextBox.Value = textValue;
                     }
 
                 }
@@ -335,9 +335,9 @@ namespace Evvilor.Quaterix.ViewModels.Calculator
         {
             foreach (Page page in Application.Current.MainPage.Navigation.NavigationStack)
             {
-                if (page is FlyoutPage)
+                if (page is FlyoutPage flyoutPage)
                 {
-                    (page as FlyoutPage).IsPresented = true;
+                    flyoutPage.IsPresented = true;
                     break;
                 }
             }

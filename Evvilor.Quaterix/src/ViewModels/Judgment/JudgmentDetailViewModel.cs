@@ -344,7 +344,7 @@ namespace Evvilor.Quaterix.ViewModels.Judgment
                         // the heading instead.
                         if (sb.ToString().Contains("[HEADINGCHILDREN]"))
                         {
-                            sb.Replace("[HEADINGCHILDREN]", GetHTMLJudgmentDetails(subJudgmentDetails).ToString());
+                            sb.Replace("[HEADINGCHILDREN]", GetHTMLJudgmentDetails(subJudgmentDetails));
                         }
                         else
                         {
@@ -360,7 +360,7 @@ namespace Evvilor.Quaterix.ViewModels.Judgment
                         // children follow one level deeper.
                         if (subJudgmentDetails.Count(cld => cld.JudgmentDetailType == JudgmentDetailType.Heading && cld.DisplayOrder == 1) > 0 && sb.ToString().Contains("[HEADINGDETAILCHILDREN]"))
                         {
-                            sb.Replace("[HEADINGDETAILCHILDREN]", GetHTMLJudgmentDetails(subJudgmentDetails).ToString());
+                            sb.Replace("[HEADINGDETAILCHILDREN]", GetHTMLJudgmentDetails(subJudgmentDetails));
                         }
                         else
                         {

@@ -88,9 +88,9 @@ namespace Evvilor.Quaterix.ViewModels.Law
             // Traverse the NavigationStack to find the Flyout Page and display it
             foreach (var page in Application.Current.MainPage.Navigation.NavigationStack)
             {
-                if (page is FlyoutPage)
+                if (page is FlyoutPage flyoutPage)
                 {
-                    (page as FlyoutPage).IsPresented = true;
+                    flyoutPage.IsPresented = true;
                     break;
                 }
             }

@@ -453,7 +453,7 @@ namespace Evvilor.Quaterix.ViewModels.Law
                         case Models.LawDetailType.Section:
                             if (htmlBuilder.ToString().Contains("[SECTIONCHILDREN]"))
                             {
-                                htmlBuilder.Replace("[SECTIONCHILDREN]", GetHTMLLawDetails(childLawDetails, 0).ToString());
+                                htmlBuilder.Replace("[SECTIONCHILDREN]", GetHTMLLawDetails(childLawDetails, 0));
                             }
                             else
                             {
@@ -463,7 +463,7 @@ namespace Evvilor.Quaterix.ViewModels.Law
                         case Models.LawDetailType.Chapter:
                             if (htmlBuilder.ToString().Contains("[CHAPTERCHILDREN]"))
                             {
-                                htmlBuilder.Replace("[CHAPTERCHILDREN]", GetHTMLLawDetails(childLawDetails, 0).ToString());
+                                htmlBuilder.Replace("[CHAPTERCHILDREN]", GetHTMLLawDetails(childLawDetails, 0));
                             }
                             else
                             {
@@ -480,7 +480,7 @@ namespace Evvilor.Quaterix.ViewModels.Law
                             // and the children follow the parent one level deeper.
                             if (childLawDetails.Count(cld => cld.LawDetailType == Models.LawDetailType.Article && cld.DisplayOrder == 1) > 0 && htmlBuilder.ToString().Contains("[ARTICLEDETAILCHILDREN]"))
                             {
-                                htmlBuilder.Replace("[ARTICLEDETAILCHILDREN]", GetHTMLLawDetails(childLawDetails, 0).ToString());
+                                htmlBuilder.Replace("[ARTICLEDETAILCHILDREN]", GetHTMLLawDetails(childLawDetails, 0));
                             }
                             else
                             {

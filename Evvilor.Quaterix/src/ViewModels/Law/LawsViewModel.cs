@@ -368,7 +368,7 @@ namespace Evvilor.Quaterix.ViewModels.Law
             try
             {
                 items = new List<Law>(await DataStore.GetListAsync(skip, count, categoryId, "AM",
-                    this.SelectedHierarchyTypes.Select<HierarchyTypeViewModel, int>(sht => (byte)sht.HierarchyType).ToArray(),
+                    this.SelectedHierarchyTypes.Select(sht => (int)sht.HierarchyType).ToArray(),
                     this.SelectedYears.Select(sy => int.Parse(((Year)sy).Name)).ToArray(), false));
             }
             catch (Exception ex)

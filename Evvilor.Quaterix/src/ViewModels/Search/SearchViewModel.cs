@@ -100,9 +100,9 @@ namespace Evvilor.Quaterix.ViewModels.Search
         {
             foreach (var item in Xamarin.Forms.Application.Current.MainPage.Navigation.NavigationStack)
             {
-                if (item is FlyoutPage)
+                if (item is FlyoutPage flyoutPage)
                 {
-                    ((FlyoutPage)item).IsPresented = true;
+                    flyoutPage.IsPresented = true;
                     break;
                 }
             }
@@ -310,7 +310,7 @@ namespace Evvilor.Quaterix.ViewModels.Search
             {
                 if (typeof(T) == typeof(Law))
                 {
-                    var items = await ((IDataStore<Law>)DataStore).GetSearchListAsync(skip, count, "AM", searchText,false);
+                    var items = await DataStore.GetSearchListAsync(skip, count, "AM", searchText,false);
                     // Any successful page, even an empty one, hides the empty or error panel for
                     // that kind.
                     IsEmptyMessageVisible = false;
@@ -318,7 +318,7 @@ namespace Evvilor.Quaterix.ViewModels.Search
                 }
                 else if (typeof(T) == typeof(Judgment))
                 {
-                    var items = await ((IDataStore<Judgment>)JudgmentDataStore).GetSearchListAsync(skip, count, "AM", searchText,false);
+                    var items = await JudgmentDataStore.GetSearchListAsync(skip, count, "AM", searchText,false);
                     IsJudgmentEmptyMessageVisible = false;
                     return (List<T>)(object)items;
                 }

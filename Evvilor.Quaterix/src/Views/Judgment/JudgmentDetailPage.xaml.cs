@@ -18,7 +18,7 @@ namespace Evvilor.Quaterix.Views.Judgment
             // The field keeps a typed reference to the view model so OnAppearing can use it
             // without casting BindingContext.
             BindingContext = this.viewModel = viewModel;
-            webView.RegisterAction(new Action<string>(HandleWebViewAction));
+            webView.RegisterAction(HandleWebViewAction);
             menuPopup.PopupView.ContentTemplate = new DataTemplate(LoadDataTemplate);
         }
 
