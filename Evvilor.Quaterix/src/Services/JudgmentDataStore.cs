@@ -29,7 +29,7 @@ namespace Evvilor.Quaterix.Services
         {
             // Id and language make up the key, so every language version of a judgment is cached
             // separately.
-            string cacheKey = $@"{"Judgment"}_{judgmentId}_{language}";
+            string cacheKey = $"Judgment_{judgmentId}_{language}";
             
             // Offline, the cached value is returned regardless of age and the server is never
             // called.
@@ -70,7 +70,7 @@ namespace Evvilor.Quaterix.Services
         {
             // Skip and size are part of the key, so every page is cached separately, e.g.
             // "Judgments_0_20_3_0_en".
-            string cacheKey = $@"{"Judgments"}_{skip}_{size}_{categoryId}_{subCategoryId}_{language}";
+            string cacheKey = $"Judgments_{skip}_{size}_{categoryId}_{subCategoryId}_{language}";
 
             if (Connectivity.NetworkAccess == NetworkAccess.None)
             {
@@ -105,7 +105,7 @@ namespace Evvilor.Quaterix.Services
         public async Task<int> GetCountAsync(int categoryId, int subCategoryId, string language)
         {
             // Counts are cached per category, subcategory and language, apart from the pages.
-            string cacheKey = $@"{"JudgmentsCount"}_{categoryId}_{subCategoryId}_{language}";
+            string cacheKey = $"JudgmentsCount_{categoryId}_{subCategoryId}_{language}";
 
             if (Connectivity.NetworkAccess == NetworkAccess.None)
             {

@@ -27,7 +27,7 @@ namespace Evvilor.Quaterix.Services
         {
             // There is one entry per law and language, e.g. law 42 in "en" is stored as
             // "Law_42_en".
-            var cacheKey = $"{"Law"}_{lawId}_{language}";
+            var cacheKey = $"Law_{lawId}_{language}";
 
             // When offline, whatever is cached is returned even past its one-day expiry, and
             // nothing is fetched.
@@ -67,7 +67,7 @@ namespace Evvilor.Quaterix.Services
             // The key covers every filter, e.g. skip 0, size 20, category 5, types {1,2}, years
             // {2010,2011} and "en" give "Laws_0_20_5_1|2_2010|2011_en". Both arrays must be
             // non-null, because string.Join throws on null.
-            string cacheKey = $"{"Laws"}_{skip}_{size}_{categoryId}_{string.Join("|", hierarchyTypes)}_{string.Join("|", years)}_{language}";
+            string cacheKey = $"Laws_{skip}_{size}_{categoryId}_{string.Join("|", hierarchyTypes)}_{string.Join("|", years)}_{language}";
 
             if (Connectivity.NetworkAccess == NetworkAccess.None)
                 return await Barrel.Current.GetAsync<IEnumerable<Law>>(cacheKey);
@@ -97,7 +97,7 @@ namespace Evvilor.Quaterix.Services
         {
             // The key leaves out skip and size, so every page with the same filters shares one
             // count.
-            string cacheKey = $"{"LawsCount"}__{categoryId}_{string.Join("|", hierarchyTypes)}_{string.Join("|", years)}_{language}";
+            string cacheKey = $"LawsCount__{categoryId}_{string.Join("|", hierarchyTypes)}_{string.Join("|", years)}_{language}";
 
             if (Connectivity.NetworkAccess == NetworkAccess.None)
                 return await Barrel.Current.GetAsync<int>(cacheKey);
@@ -125,7 +125,7 @@ namespace Evvilor.Quaterix.Services
         public async Task<IEnumerable<Law>> GetSearchListAsync(int skip, int size, string language, string searchText, bool forceRefresh = false)
         {
             // The search text is part of the key, so each distinct text is cached on its own.
-            string cacheKey = $"{"SearchedLaws"}_{skip}_{size}_{searchText}_{language}";
+            string cacheKey = $"SearchedLaws_{skip}_{size}_{searchText}_{language}";
 
             if (Connectivity.NetworkAccess == NetworkAccess.None)
                 return await Barrel.Current.GetAsync<IEnumerable<Law>>(cacheKey);
@@ -151,7 +151,7 @@ namespace Evvilor.Quaterix.Services
         }
         public async Task<int> GetSearchCountAsync(string language, string searchText)
         {
-            string cacheKey = $"{"SearchedLawsCount"}_{searchText}_{language}";
+            string cacheKey = $"SearchedLawsCount_{searchText}_{language}";
 
             if (Connectivity.NetworkAccess == NetworkAccess.None)
                 return await Barrel.Current.GetAsync<int>(cacheKey);
