@@ -116,8 +116,7 @@ namespace Evvilor.Quaterix.ViewModels.Judgment
             {
                 if (Judgment == null || Judgment.JudgmentDetails == null)
                 {
-                    Models.Judgment judgmentWithDetail = null;
-                    judgmentWithDetail = await JudgmentDataStore.GetAsync(skeletonJudgment.JudgmentId, "AM");
+                    Models.Judgment judgmentWithDetail = await JudgmentDataStore.GetAsync(skeletonJudgment.JudgmentId, "AM");
                     // The details are copied onto the object passed in rather than replacing it,
                     // so flags such as IsBookmarked stay shared with whoever holds that instance.
                     skeletonJudgment.JudgmentDetails = judgmentWithDetail.JudgmentDetails;
@@ -239,7 +238,6 @@ namespace Evvilor.Quaterix.ViewModels.Judgment
             CanShowMoreMenuPopup = false;
 
             CanShowFontSizePopup = true;
-            return;
         }
 
         async void ShareButtonClicked(object obj)

@@ -106,8 +106,7 @@ namespace Evvilor.Quaterix.ViewModels.Law
             {
                 if (Law == null || Law.LawDetails == null)
                 {
-                    Models.Law law = null;
-                    law = await DataStore.GetAsync(skeletonLaw.LawId, "AM");
+                    Models.Law law = await DataStore.GetAsync(skeletonLaw.LawId, "AM");
                     // The fetched details are copied onto the law this page was opened with, so
                     // the title, category and bookmark state shown come from that object and not
                     // from the fetched one.

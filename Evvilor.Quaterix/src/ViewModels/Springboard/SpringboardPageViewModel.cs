@@ -123,8 +123,7 @@ namespace Evvilor.Quaterix.ViewModels.Springboard
 
                 if (confirm)
                 {
-                    Process currentProcess = Process.GetCurrentProcess();
-                    currentProcess.CloseMainWindow();
+                    Process.GetCurrentProcess().CloseMainWindow();
                 }
             }
             else

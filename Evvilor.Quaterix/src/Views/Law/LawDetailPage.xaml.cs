@@ -32,7 +32,7 @@ namespace Evvilor.Quaterix.Views.Law
 
             // The shareable link is registered only on Android, using a new entry on each
             // appearance.
-            if (Device.RuntimePlatform == "Android")
+            if (Device.RuntimePlatform == Device.Android)
             {
                 // The link points at the public web page for this law, so the same law can be
                 // opened from outside the app.
