@@ -27,7 +27,7 @@ namespace Evvilor.Quaterix.ViewModels.Bookmark
     public class BookmarksViewModel : BaseViewModel
     {
         private bool isJudgmentEmptyMessageVisible;
-        private ErrorAndEmpty.ErrorViewModel judgmentError;
+        private ErrorViewModel judgmentError;
         public ObservableCollection<Law> Laws { get; set; }
         public ObservableCollection<Judgment> Judgments { get; set; }
 

@@ -150,9 +150,9 @@ namespace Evvilor.Quaterix.ViewModels.Judgment
         /// </summary>
         void ShowMaster()
         {
-            foreach (var auxPage in Application.Current.MainPage.Navigation.NavigationStack)
+            foreach (var page in Application.Current.MainPage.Navigation.NavigationStack)
             {
-                if (auxPage is Xamarin.Forms.FlyoutPage flyoutPage)
+                if (page is Xamarin.Forms.FlyoutPage flyoutPage)
                 {
                     flyoutPage.IsPresented = true;
                     return;

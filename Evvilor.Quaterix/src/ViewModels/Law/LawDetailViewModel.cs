@@ -264,13 +264,13 @@ namespace Evvilor.Quaterix.ViewModels.Law
                 }
             }
 
-            var go = await App.Current.MainPage.DisplayActionSheet("ማውጫ", "ተው", null, filterStrings.ToArray());
+            var chosenItem = await App.Current.MainPage.DisplayActionSheet("ማውጫ", "ተው", null, filterStrings.ToArray());
 
-            if (!String.IsNullOrEmpty(go))
+            if (!String.IsNullOrEmpty(chosenItem))
             {
                 // The indenting tabs are trimmed so the chosen entry matches a DisplayTitle again.
                 // If two details share a title, the first one is taken.
-                var lawDetail = Law.LawDetails.FirstOrDefault(ld => ld.DisplayTitle == go.Trim());
+                var lawDetail = Law.LawDetails.FirstOrDefault(ld => ld.DisplayTitle == chosenItem.Trim());
                 if (lawDetail != null)
                 {
                     ((Xamarin.Forms.WebView)obj).Eval($"document.getElementById(\"lawdetail_{lawDetail.LawDetailId}\").scrollIntoView({{behavior: 'smooth' }})");
