@@ -1,11 +1,12 @@
-// Stands in for the Android head (MainActivity: Forms.Init, LoadApplication) and the parts of Xamarin.Forms'
-// Android platform the app needs: alerts and action sheets, page appearing, the web view's JavaScript bridge.
+// Stands in for the Android head (MainActivity: Forms.Init, LoadApplication, its main thread) and the parts of
+// Xamarin.Forms' Android platform the app needs: alerts and action sheets, page appearing, the web view's JavaScript bridge.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Net;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
@@ -17,6 +18,8 @@ namespace Quaterix.Host
         static bool initialized;
         static Application application;
         static List<Page> shownPages = new List<Page>();
+
+        internal static readonly MainThread MainThread = new MainThread();
 
         // Answers for DisplayAlert with two buttons (true = accept); none queued answers cancel.
         public static Queue<bool> AlertAnswers { get; } = new Queue<bool>();
@@ -31,6 +34,23 @@ namespace Quaterix.Host
 
         // Scripts the app ran with WebView.Eval.
         public static List<string> EvaluatedScripts { get; } = new List<string>();
+
+        // Runs the action on the main thread, as Android runs the activity's start and each tap, press, scroll
+        // or back button there, and waits for its end.
+        public static void RunOnMainThread(Action action) => RunOnMainThread(() =>
+        {
+            action();
+            return Task.CompletedTask;
+        });
+
+        // Runs the async function on the main thread, where its awaits come back, and waits for the task it
+        // returns; its exception is thrown here. Call it from another thread.
+        public static void RunOnMainThread(Func<Task> function)
+        {
+            var started = new Task<Task>(function);
+            MainThread.Post(_ => started.RunSynchronously(), null);
+            started.Unwrap().GetAwaiter().GetResult();
+        }
 
         // Forms.Init's part: call it before new App().
         public static void Init()

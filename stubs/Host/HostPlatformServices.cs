@@ -16,14 +16,14 @@ namespace Quaterix.Host
     {
         static readonly HashSet<Timer> timers = new HashSet<Timer>();
 
-        public bool IsInvokeRequired => false;
+        public bool IsInvokeRequired => !FormsHost.MainThread.IsCurrent;
 
         public OSAppTheme RequestedTheme => OSAppTheme.Light;
 
         public string RuntimePlatform => Device.Android;
 
-        // There is no UI thread: the action runs at once on the calling thread.
-        public void BeginInvokeOnMainThread(Action action) => action();
+        // As Android's handler does, the action is posted to the main thread, also from the main thread itself.
+        public void BeginInvokeOnMainThread(Action action) => FormsHost.MainThread.Post(_ => action(), null);
 
         public Ticker CreateTicker() => new TimerTicker();
 
@@ -66,11 +66,11 @@ namespace Quaterix.Host
 
         public void OpenUriAction(Uri uri) => throw new NotSupportedException("The app opens no URIs.");
 
-        // As on Android, the callback runs again after each interval while it returns true.
+        // As on Android, the callback runs on the main thread, and again after each interval while it returns true.
         public void StartTimer(TimeSpan interval, Func<bool> callback)
         {
             Timer timer = null;
-            timer = new Timer(_ =>
+            timer = new Timer(_ => FormsHost.MainThread.Post(__ =>
             {
                 if (callback())
                 {
@@ -82,7 +82,7 @@ namespace Quaterix.Host
                     timers.Remove(timer);
                 }
                 timer.Dispose();
-            });
+            }, null));
             lock (timers)
             {
                 timers.Add(timer);
@@ -96,12 +96,12 @@ namespace Quaterix.Host
         public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => new SizeRequest(new Size(100, 40));
     }
 
-    // Animation frames every 16 ms on the thread pool.
+    // Animation frames every 16 ms, run on the main thread.
     class TimerTicker : Ticker
     {
         Timer timer;
 
-        protected override void EnableTimer() => timer = new Timer(_ => SendSignals(), null, 16, 16);
+        protected override void EnableTimer() => timer = new Timer(_ => FormsHost.MainThread.Post(__ => SendSignals(), null), null, 16, 16);
 
         protected override void DisableTimer()
         {

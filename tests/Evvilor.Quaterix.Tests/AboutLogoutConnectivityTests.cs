@@ -20,7 +20,7 @@ namespace Evvilor.Quaterix.Tests
     public class AboutLogoutConnectivityTests
     {
         [Fact]
-        public async Task AboutUsShowsTheProductsVersionAndDescription()
+        public void AboutUsShowsTheProductsVersionAndDescription() => FormsHost.RunOnMainThread(async () =>
         {
             TestApp.Start();
             TestApp.Press(TestApp.Top, "AboutUs");
@@ -32,10 +32,10 @@ namespace Evvilor.Quaterix.Tests
             Assert.Contains(((AboutUsViewModel)page.BindingContext).ProductDescription, labels);
             TestApp.Press(page, ((AboutUsViewModel)page.BindingContext).MasterCommand);
             Assert.True(((MainPage)TestApp.Top).IsPresented);
-        }
+        });
 
         [Fact]
-        public async Task LogoutAsksAndNoStaysOnTheSpringboardWhileYesGoesOnToClose()
+        public void LogoutAsksAndNoStaysOnTheSpringboardWhileYesGoesOnToClose() => FormsHost.RunOnMainThread(async () =>
         {
             TestApp.Start();
             var springboard = (SpringboardPage)TestApp.Top;
@@ -52,10 +52,10 @@ namespace Evvilor.Quaterix.Tests
 
             Assert.All(FormsHost.Alerts, a => Assert.Equal("መውጫ|እርግጠኛ ኖት ፣ መተግበሪያውን ለቀው መውጣት ይፈልጋሉ?", a));
             Assert.Single(TestApp.Navigation.Navigation.NavigationStack);
-        }
+        });
 
         [Fact]
-        public async Task ConnectivityChangesShowTheirToastsAndAListOpenedOfflineComesFromTheCache()
+        public void ConnectivityChangesShowTheirToastsAndAListOpenedOfflineComesFromTheCache() => FormsHost.RunOnMainThread(async () =>
         {
             TestApp.Start();
             TestApp.Press(TestApp.Top, "Laws");
@@ -77,10 +77,10 @@ namespace Evvilor.Quaterix.Tests
             Assert.True(viewModel.IsConnected);
             Assert.Contains("ውይ ፣ የበይነመረብ ግንኙነት የሌለዎት ይመስላል :(", UserDialogs.Toasts.Skip(toasts));
             Assert.Contains("የበይነመረብ ግንኙነትዎ ተመልሷል :)", UserDialogs.Toasts.Skip(toasts));
-        }
+        });
 
         [Fact]
-        public async Task APageSwitchedAwayFromLetsItsViewModelGo()
+        public void APageSwitchedAwayFromLetsItsViewModelGo() => FormsHost.RunOnMainThread(async () =>
         {
             TestApp.Start();
             TestApp.Press(TestApp.Top, "AboutUs");
@@ -93,7 +93,7 @@ namespace Evvilor.Quaterix.Tests
                 GC.WaitForPendingFinalizers();
                 return !viewModel.IsAlive;
             }, 5);
-        }
+        });
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         static WeakReference SwitchAway(MainPage main)

@@ -84,7 +84,7 @@ namespace Evvilor.Quaterix.Tests
         }
 
         [Fact]
-        public async Task BookmarksPageShowsEmptyTabsThenListsOpensRemovesAndShares()
+        public void BookmarksPageShowsEmptyTabsThenListsOpensRemovesAndShares() => FormsHost.RunOnMainThread(async () =>
         {
             TestApp.Start();
             await Bookmark(new int[0], new int[0]);
@@ -100,10 +100,10 @@ namespace Evvilor.Quaterix.Tests
             await Bookmark(new[] { 30, 3, 1 }, new[] { 7, 5 });
             main.NavigateTo(MenuItemType.Bookmarks);
             await TabsListBookmarksInOrderOpenRemoveAndShare(main.Detail);
-        }
+        });
 
         [Fact]
-        public async Task NewAdditionsPageListsAsItsViewModelSays()
+        public void NewAdditionsPageListsAsItsViewModelSays() => FormsHost.RunOnMainThread(async () =>
         {
             TestApp.Start();
             await Bookmark(new[] { 30, 3, 1 }, new[] { 7, 5 });
@@ -111,6 +111,6 @@ namespace Evvilor.Quaterix.Tests
             await TestApp.Navigation.PushAsync(page);
 
             await TabsListBookmarksInOrderOpenRemoveAndShare(page);
-        }
+        });
     }
 }

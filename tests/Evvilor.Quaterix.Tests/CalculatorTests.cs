@@ -4,6 +4,7 @@ using Acr.UserDialogs;
 using Evvilor.Quaterix.ViewModels.Calculator;
 using Evvilor.Quaterix.Views;
 using Evvilor.Quaterix.Views.Calculator;
+using Quaterix.Host;
 using Syncfusion.SfNumericTextBox.XForms;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -23,7 +24,7 @@ namespace Evvilor.Quaterix.Tests
         }
 
         [Fact]
-        public async Task AnAmountGivesTheFourFeesAtEachBandsEdges()
+        public void AnAmountGivesTheFourFeesAtEachBandsEdges() => FormsHost.RunOnMainThread(async () =>
         {
             var (page, viewModel) = await OpenCalculator();
             var amount = page.FindByName<SfNumericTextBox>("amountTextBox");
@@ -56,10 +57,10 @@ namespace Evvilor.Quaterix.Tests
                 Assert.Equal(c[2], viewModel.ArbitratorsFee, 2);
                 Assert.Equal(c[3], viewModel.ArbitrationAdministrativeFee, 2);
             }
-        }
+        });
 
         [Fact]
-        public async Task ANonNumberOrZeroAmountGivesZeros()
+        public void ANonNumberOrZeroAmountGivesZeros() => FormsHost.RunOnMainThread(async () =>
         {
             var (_, viewModel) = await OpenCalculator();
             viewModel.CalculateCommand.Execute(5000.0);
@@ -69,10 +70,10 @@ namespace Evvilor.Quaterix.Tests
             viewModel.CalculateCommand.Execute(5000.0);
             viewModel.CalculateCommand.Execute(0.0);
             Assert.Equal(new[] { 0.0, 0, 0, 0 }, new[] { viewModel.JudgePaymentAmount, viewModel.LawyerPaymentAmount, viewModel.ArbitratorsFee, viewModel.ArbitrationAdministrativeFee });
-        }
+        });
 
         [Fact]
-        public async Task InterestFromPrincipalYearsAndMonthsAndNoInterestWithoutAPrincipal()
+        public void InterestFromPrincipalYearsAndMonthsAndNoInterestWithoutAPrincipal() => FormsHost.RunOnMainThread(async () =>
         {
             var (page, viewModel) = await OpenCalculator();
             var entries = page.Descendants().OfType<Entry>().ToList();
@@ -88,10 +89,10 @@ namespace Evvilor.Quaterix.Tests
             TestApp.Press(page, viewModel.CalculateInterestCommand);
             Assert.Equal(0, viewModel.InterestAmount);
             Assert.Equal(0, viewModel.TotalAmount);
-        }
+        });
 
         [Fact]
-        public async Task CopyPutsTheFormattedFeeOnTheClipboardAndPasteFillsTheAmount()
+        public void CopyPutsTheFormattedFeeOnTheClipboardAndPasteFillsTheAmount() => FormsHost.RunOnMainThread(async () =>
         {
             var (page, viewModel) = await OpenCalculator();
             var amount = page.FindByName<SfNumericTextBox>("amountTextBox");
@@ -105,6 +106,6 @@ namespace Evvilor.Quaterix.Tests
             await Clipboard.SetTextAsync("1234.5");
             TestApp.Press(page, viewModel.PasteCommand);
             await TestApp.Until(() => viewModel.Amount == 1234.5);
-        }
+        });
     }
 }

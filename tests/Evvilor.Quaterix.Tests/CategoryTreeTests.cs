@@ -6,6 +6,7 @@ using Evvilor.Quaterix.Views;
 using Evvilor.Quaterix.Views.Calculator;
 using Evvilor.Quaterix.Views.Law;
 using Evvilor.Quaterix.ViewModels.Law;
+using Quaterix.Host;
 using Syncfusion.TreeView.Engine;
 using Syncfusion.XForms.TreeView;
 using Xamarin.Forms;
@@ -27,7 +28,7 @@ namespace Evvilor.Quaterix.Tests
         static TreeViewNode Node(System.Collections.Generic.IEnumerable<TreeViewNode> nodes, int id) => nodes.First(n => ((LawCategory)n.Content).LawCategoryId == id);
 
         [Fact]
-        public async Task LawsShowTheNonCodifiedTreeWhereAParentExpandsAndALeafOpensItsLaws()
+        public void LawsShowTheNonCodifiedTreeWhereAParentExpandsAndALeafOpensItsLaws() => FormsHost.RunOnMainThread(async () =>
         {
             var (main, tree) = await Open("Laws");
             await TestApp.Until(() => tree.Nodes.Count == 3);
@@ -40,10 +41,10 @@ namespace Evvilor.Quaterix.Tests
 
             Assert.IsType<LawCategoriesPage>(main.Detail);
             Assert.Equal(new[] { 11, 12 }, parent.ChildNodes.Select(n => ((LawCategory)n.Content).LawCategoryId));
-        }
+        });
 
         [Fact]
-        public void ChildCategoriesAssignedLaterReachTheViewsBoundToThem()
+        public void ChildCategoriesAssignedLaterReachTheViewsBoundToThem() => FormsHost.RunOnMainThread(() =>
         {
             TestApp.Start();
             var category = new LawCategory();
@@ -53,20 +54,20 @@ namespace Evvilor.Quaterix.Tests
             category.ChildLawCategories = new System.Collections.ObjectModel.ObservableCollection<LawCategory> { new LawCategory() };
 
             Assert.Equal("1", label.Text);
-        }
+        });
 
         [Fact]
-        public async Task CodifiedLawsShowTheCodifiedTree()
+        public void CodifiedLawsShowTheCodifiedTree() => FormsHost.RunOnMainThread(async () =>
         {
             var (_, tree) = await Open("CodifiedLaws");
             await TestApp.Until(() => tree.Nodes.Count > 0);
 
             Assert.All(tree.Nodes, n => Assert.True(((LawCategory)n.Content).IsCodifiedLaw));
             Assert.Equal(new[] { 4, 5 }, tree.Nodes.Select(n => ((LawCategory)n.Content).LawCategoryId));
-        }
+        });
 
         [Fact]
-        public async Task TheMenuButtonOpensTheFlyoutAndAMenuItemSwitchesThePage()
+        public void TheMenuButtonOpensTheFlyoutAndAMenuItemSwitchesThePage() => FormsHost.RunOnMainThread(async () =>
         {
             var (main, tree) = await Open("Laws");
             await TestApp.Until(() => tree.Nodes.Count == 3);
@@ -78,10 +79,10 @@ namespace Evvilor.Quaterix.Tests
 
             Assert.IsType<CalculatorPage>(main.Detail);
             Assert.False(main.IsPresented);
-        }
+        });
 
         [Fact]
-        public async Task WithTheBackendDownAndNothingCachedTheErrorViewsRetryLoadsOnceItIsBack()
+        public void WithTheBackendDownAndNothingCachedTheErrorViewsRetryLoadsOnceItIsBack() => FormsHost.RunOnMainThread(async () =>
         {
             TestApp.Start();
             TestApp.StopBackend();
@@ -95,6 +96,6 @@ namespace Evvilor.Quaterix.Tests
             TestApp.Press(error, ((LawCategoriesViewModel)page.BindingContext).Error.TryAgainOrGoBackCommand);
             var tree = page.FindByName<SfTreeView>("treeView");
             await TestApp.Until(() => tree.Nodes.Count == 3 && !error.IsVisible);
-        }
+        });
     }
 }

@@ -7,6 +7,7 @@ using Evvilor.Quaterix.Services;
 using Evvilor.Quaterix.Services.Detail;
 using Evvilor.Quaterix.Services.Index;
 using MonkeyCache.SQLite;
+using Quaterix.Host;
 using Refit;
 using Xamarin.Essentials;
 using Xunit;
@@ -16,7 +17,7 @@ namespace Evvilor.Quaterix.Tests
     public class DataStoreTests
     {
         [Fact]
-        public async Task LawsAreReadFromTheServerFilteredPagedCountedAndSearched()
+        public void LawsAreReadFromTheServerFilteredPagedCountedAndSearched() => FormsHost.RunOnMainThread(async () =>
         {
             TestApp.Start();
             var store = new LawDataStore();
@@ -33,10 +34,10 @@ namespace Evvilor.Quaterix.Tests
             Assert.Equal(25, await store.GetSearchCountAsync("AM", "ሠራተኛ"));
             Assert.Equal(5, (await store.GetSearchListAsync(20, 20, "AM", "ሠራተኛ")).Count());
             Assert.Equal(18, (await store.GetAsync(30, "AM")).LawDetails.Count);
-        }
+        });
 
         [Fact]
-        public async Task ASecondReadComesFromTheCacheAndAnOfflineReadFromTheCacheEvenWhenExpired()
+        public void ASecondReadComesFromTheCacheAndAnOfflineReadFromTheCacheEvenWhenExpired() => FormsHost.RunOnMainThread(async () =>
         {
             TestApp.Start();
             var categories = await new LawCategoryDataStore().GetListAsync(false, "AM");
@@ -50,10 +51,10 @@ namespace Evvilor.Quaterix.Tests
             Connectivity.SetNetworkAccess(NetworkAccess.None);
             Assert.Equal(20, (await new JudgmentDataStore().GetListAsync(0, 20, 6, 61, "AM")).Count());
             Assert.Null(await new JudgmentDataStore().GetSearchListAsync(0, 20, "AM", "never read"));
-        }
+        });
 
         [Fact]
-        public async Task AFailedAttemptIsRetriedOnTheNextHost()
+        public void AFailedAttemptIsRetriedOnTheNextHost() => FormsHost.RunOnMainThread(async () =>
         {
             TestApp.Start();
             Environment.SetEnvironmentVariable("QUATERIX_HOSTS", "http://127.0.0.1:9;" + TestApp.BackendUrl);
@@ -65,19 +66,19 @@ namespace Evvilor.Quaterix.Tests
             {
                 Environment.SetEnvironmentVariable("QUATERIX_HOSTS", TestApp.BackendUrl);
             }
-        }
+        });
 
         [Fact]
-        public async Task AnUnreachableServerFailsAfterThreeAttempts()
+        public void AnUnreachableServerFailsAfterThreeAttempts() => FormsHost.RunOnMainThread(async () =>
         {
             TestApp.Start();
             TestApp.StopBackend();
 
             await Assert.ThrowsAsync<ApiRequestException>(() => new JudgmentCategoryDataStore().GetListAsync("AM"));
-        }
+        });
 
         [Fact]
-        public async Task BookmarksAreAddedCountedPagedAndRemoved()
+        public void BookmarksAreAddedCountedPagedAndRemoved() => FormsHost.RunOnMainThread(async () =>
         {
             TestApp.Start();
             var laws = new BookmarkDataStore();
@@ -100,10 +101,10 @@ namespace Evvilor.Quaterix.Tests
             Assert.False(await laws.IsBookmarked(2));
             Assert.Equal(new[] { 12, 13 }, (await judgments.GetListAsync(0, 10)).Select(j => j.JudgmentId));
             Assert.True(await judgments.IsBookmarked(13));
-        }
+        });
 
         [Fact]
-        public async Task DetailAndIndexServicesFetchAndCacheAndGiveUpAfterTheirRetries()
+        public void DetailAndIndexServicesFetchAndCacheAndGiveUpAfterTheirRetries() => FormsHost.RunOnMainThread(async () =>
         {
             TestApp.Start();
             var details = new DetailService();
@@ -119,7 +120,7 @@ namespace Evvilor.Quaterix.Tests
 
             await Assert.ThrowsAsync<ApiException>(() => details.GetLawDetail("999"));
             Assert.True(await Barrel.Current.IsExpiredAsync("LawDetailContent_999"));
-        }
+        });
 
         [Fact]
         public void JsonHelperSerializesAndDeserializes()
@@ -132,7 +133,7 @@ namespace Evvilor.Quaterix.Tests
         }
 
         [Fact]
-        public void TheAppGivesItselfAnApplicationIdOnce()
+        public void TheAppGivesItselfAnApplicationIdOnce() => FormsHost.RunOnMainThread(() =>
         {
             TestApp.Start();
             var id = Preferences.Get("ApplicationId", string.Empty);
@@ -140,6 +141,6 @@ namespace Evvilor.Quaterix.Tests
 
             Assert.True(Guid.TryParse(id, out _));
             Assert.Equal(id, Preferences.Get("ApplicationId", string.Empty));
-        }
+        });
     }
 }

@@ -53,7 +53,7 @@ namespace Evvilor.Quaterix.Tests
         }
 
         [Fact]
-        public async Task FromTheTreeToAJudgmentsHtml()
+        public void FromTheTreeToAJudgmentsHtml() => FormsHost.RunOnMainThread(async () =>
         {
             var (page, viewModel) = await OpenJudgment(4);
             var html = viewModel.Html.Html;
@@ -68,10 +68,10 @@ namespace Evvilor.Quaterix.Tests
             Assert.DoesNotContain("[[", html);
             Assert.Contains(string.Join("<br />", viewModel.Judgment.Justices), html);
             Assert.Null(new JudgmentDetailViewModel().Judgment);
-        }
+        });
 
         [Fact]
-        public async Task JudgmentsPageByTwentyBookmarkShareReloadSearchAndTheEmptySubCategory()
+        public void JudgmentsPageByTwentyBookmarkShareReloadSearchAndTheEmptySubCategory() => FormsHost.RunOnMainThread(async () =>
         {
             var (page, viewModel, list) = await OpenJudgments(6, 61);
             var store = new JudgmentBookmarkDataStore();
@@ -101,10 +101,10 @@ namespace Evvilor.Quaterix.Tests
             Assert.True(empty.FindByName<ErrorCustomView>("errorCustomView").IsVisible);
             TestApp.Press(empty, emptyViewModel.Error.TryAgainOrGoBackCommand);
             await TestApp.Until(() => TestApp.Top is MainPage);
-        }
+        });
 
         [Fact]
-        public async Task JudgmentDetailFootnoteFontSizeBookmarkShareAndAppLink()
+        public void JudgmentDetailFootnoteFontSizeBookmarkShareAndAppLink() => FormsHost.RunOnMainThread(async () =>
         {
             TestApp.Start();
             await new JudgmentBookmarkDataStore().DeleteAsync(3);
@@ -138,6 +138,6 @@ namespace Evvilor.Quaterix.Tests
             Assert.False(await new JudgmentBookmarkDataStore().IsBookmarked(3));
             Assert.Equal($"https://{App.DomainName}/judgments?id=3", Share.LastRequest.Uri);
             Assert.Contains(FormsHost.AppLinks, l => l.AppLinkUri.ToString() == $"https://{App.DomainName}/judgments?id=3");
-        }
+        });
     }
 }

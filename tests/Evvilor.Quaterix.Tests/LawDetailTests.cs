@@ -34,7 +34,7 @@ namespace Evvilor.Quaterix.Tests
         }
 
         [Fact]
-        public async Task TheLawIsShownAsHtmlWithItsStructureStatesFootnotesAndReferences()
+        public void TheLawIsShownAsHtmlWithItsStructureStatesFootnotesAndReferences() => FormsHost.RunOnMainThread(async () =>
         {
             var (page, viewModel) = await OpenLaw30();
             await TestApp.Until(() => viewModel.Html != null);
@@ -52,10 +52,10 @@ namespace Evvilor.Quaterix.Tests
             Assert.DoesNotContain("[[", html);
             Assert.DoesNotContain("[ARTICLE", html);
             Assert.True(html.IndexOf("lawdetail_3002") < html.IndexOf("lawdetail_3003") && html.IndexOf("lawdetail_3003") < html.IndexOf("lawdetail_3004"));
-        }
+        });
 
         [Fact]
-        public async Task TheTableOfContentsListsTheStructureAndScrollsToTheChosenArticle()
+        public void TheTableOfContentsListsTheStructureAndScrollsToTheChosenArticle() => FormsHost.RunOnMainThread(async () =>
         {
             var (page, viewModel) = await OpenLaw30();
             await TestApp.Until(() => viewModel.Html != null && !viewModel.IsBusy);
@@ -68,10 +68,10 @@ namespace Evvilor.Quaterix.Tests
 
             var expected = new[] { Title(3002), "\t" + Title(3003), "\t\t" + Title(3004), "\t\t" + Title(3006), "\t" + Title(3011), "\t\t" + Title(3012), "\t\t" + Title(3014), "\t\t" + Title(3017) };
             Assert.Equal("ማውጫ|" + string.Join("|", expected), FormsHost.Alerts.Last());
-        }
+        });
 
         [Fact]
-        public async Task AFootnoteLinkShowsItsAlertAndTheFontSizeChangesAndPersistsTheZoom()
+        public void AFootnoteLinkShowsItsAlertAndTheFontSizeChangesAndPersistsTheZoom() => FormsHost.RunOnMainThread(async () =>
         {
             var (page, viewModel) = await OpenLaw30();
             await TestApp.Until(() => viewModel.Html != null);
@@ -93,10 +93,10 @@ namespace Evvilor.Quaterix.Tests
             Assert.Equal(150, Preferences.Get("ZoomInLevel", 100.0));
             Assert.Equal(150, new LawDetailViewModel(new Law()).ZoomInLevel);
             Preferences.Set("ZoomInLevel", 100.0);
-        }
+        });
 
         [Fact]
-        public async Task BookmarkShareAndTheAppLinkOfTheLaw()
+        public void BookmarkShareAndTheAppLinkOfTheLaw() => FormsHost.RunOnMainThread(async () =>
         {
             TestApp.Start();
             var store = new BookmarkDataStore();
@@ -118,10 +118,10 @@ namespace Evvilor.Quaterix.Tests
             Assert.False(await store.IsBookmarked(30));
             Assert.Equal($"https://{App.DomainName}/laws?id=30", Share.LastRequest.Uri);
             Assert.Contains(FormsHost.AppLinks, l => l.AppLinkUri.ToString() == $"https://{App.DomainName}/laws?id=30");
-        }
+        });
 
         [Fact]
-        public async Task OfflineWithNothingCachedTheErrorViewRetriesOnceOnline()
+        public void OfflineWithNothingCachedTheErrorViewRetriesOnceOnline() => FormsHost.RunOnMainThread(async () =>
         {
             var (page, viewModel) = await OpenLaw30(offline: true);
             var error = page.FindByName<ErrorCustomView>("errorCustomView");
@@ -132,6 +132,6 @@ namespace Evvilor.Quaterix.Tests
             await TestApp.Until(() => viewModel.Html != null);
 
             Assert.False(error.IsVisible);
-        }
+        });
     }
 }

@@ -50,7 +50,7 @@ namespace Evvilor.Quaterix.Tests
         }
 
         [Fact]
-        public async Task LawsLoadByTwentyUpToTheCountReloadAndOpenTheirDetailAndSearch()
+        public void LawsLoadByTwentyUpToTheCountReloadAndOpenTheirDetailAndSearch() => FormsHost.RunOnMainThread(async () =>
         {
             var (page, viewModel, list) = await OpenLaws("Laws", 1, 12);
 
@@ -69,10 +69,10 @@ namespace Evvilor.Quaterix.Tests
             await TestApp.Navigation.PopAsync();
             TestApp.Press(page, viewModel.SearchCommand);
             await TestApp.Until(() => TestApp.Top is SearchPage);
-        }
+        });
 
         [Fact]
-        public async Task HierarchyTypeAndYearFiltersReloadWithTheFiltersSentToTheServer()
+        public void HierarchyTypeAndYearFiltersReloadWithTheFiltersSentToTheServer() => FormsHost.RunOnMainThread(async () =>
         {
             var (page, viewModel, list) = await OpenLaws("Laws", 1, 12);
             list.LoadMore();
@@ -84,10 +84,10 @@ namespace Evvilor.Quaterix.Tests
             await TestApp.Until(() => viewModel.Laws.Count == 5);
 
             Assert.Equal(new[] { 1, 7, 13, 19, 25 }, viewModel.Laws.Select(l => l.LawId));
-        }
+        });
 
         [Fact]
-        public async Task BookmarksRefuseCodifiedLawsAndASixthAndStoreEachLawWithItsDetails()
+        public void BookmarksRefuseCodifiedLawsAndASixthAndStoreEachLawWithItsDetails() => FormsHost.RunOnMainThread(async () =>
         {
             var (page, viewModel, list) = await OpenLaws("Laws", 1, 12);
             await ClearBookmarks();
@@ -116,10 +116,10 @@ namespace Evvilor.Quaterix.Tests
             codified.BookmarkCommand.Execute(codified.Laws[0]);
             await TestApp.Until(() => FormsHost.Alerts.Any(a => a.Contains("ኮዶችን")));
             Assert.False(codified.Laws[0].IsBookmarked);
-        }
+        });
 
         [Fact]
-        public async Task AdditionalInformationAndShareAndTheEmptyCategoryGoingBack()
+        public void AdditionalInformationAndShareAndTheEmptyCategoryGoingBack() => FormsHost.RunOnMainThread(async () =>
         {
             var (page, viewModel, list) = await OpenLaws("Laws", 1, 11, 111);
             list.LoadMore();
@@ -137,6 +137,6 @@ namespace Evvilor.Quaterix.Tests
             Assert.True(empty.FindByName<ErrorCustomView>("errorCustomView").IsVisible);
             TestApp.Press(empty, emptyViewModel.Error.TryAgainOrGoBackCommand);
             await TestApp.Until(() => TestApp.Top is MainPage);
-        }
+        });
     }
 }

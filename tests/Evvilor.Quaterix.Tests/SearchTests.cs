@@ -36,7 +36,7 @@ namespace Evvilor.Quaterix.Tests
         }
 
         [Fact]
-        public async Task ASearchListsLawsAndJudgmentsWithTheirCountsAndPagesUpToThem()
+        public void ASearchListsLawsAndJudgmentsWithTheirCountsAndPagesUpToThem() => FormsHost.RunOnMainThread(async () =>
         {
             var (page, viewModel, laws, judgments) = await OpenSearch();
 
@@ -59,10 +59,10 @@ namespace Evvilor.Quaterix.Tests
             await TestApp.Navigation.PopAsync();
             TestApp.Press(judgments, viewModel.ShareCommand);
             await TestApp.Until(() => Share.LastRequest?.Uri == $"https://{App.DomainName}/judgments?id=1");
-        }
+        });
 
         [Fact]
-        public async Task NoMatchShowsTheNoResultsViewsAndAnEmptyTextSearchesNothing()
+        public void NoMatchShowsTheNoResultsViewsAndAnEmptyTextSearchesNothing() => FormsHost.RunOnMainThread(async () =>
         {
             var (page, viewModel, _, _) = await OpenSearch();
             var toasts = UserDialogs.Toasts.Count;
@@ -76,10 +76,10 @@ namespace Evvilor.Quaterix.Tests
             Assert.Equal("ሕጎች አልተገኙም", viewModel.Error.Header);
             Assert.Equal("የሰበር ውሳኔዎች አልተግኙም", viewModel.JudgmentError.Header);
             Assert.StartsWith("ይቅርታ", UserDialogs.Toasts.Last());
-        }
+        });
 
         [Fact]
-        public async Task WithoutInternetAnUnreachableServerShowsTheConnectionViewWhoseRetrySearchesAgain()
+        public void WithoutInternetAnUnreachableServerShowsTheConnectionViewWhoseRetrySearchesAgain() => FormsHost.RunOnMainThread(async () =>
         {
             var (page, viewModel, _, _) = await OpenSearch();
             TestApp.StopBackend();
@@ -94,10 +94,10 @@ namespace Evvilor.Quaterix.Tests
             Connectivity.SetNetworkAccess(NetworkAccess.Internet);
             viewModel.Error.TryAgainOrGoBackCommand.Execute(null);
             await TestApp.Until(() => viewModel.Laws.Count == 20);
-        }
+        });
 
         [Fact]
-        public async Task AResultOpensItsLawAndBackReturns()
+        public void AResultOpensItsLawAndBackReturns() => FormsHost.RunOnMainThread(async () =>
         {
             var (page, viewModel, laws, _) = await OpenSearch();
             Search(page, "ኢንቨስትመንት");
@@ -108,6 +108,6 @@ namespace Evvilor.Quaterix.Tests
             await TestApp.Navigation.PopAsync();
 
             Assert.IsType<MainPage>(TestApp.Top);
-        }
+        });
     }
 }

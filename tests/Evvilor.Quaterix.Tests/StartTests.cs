@@ -1,4 +1,5 @@
 using Evvilor.Quaterix.Views.Springboard;
+using Quaterix.Host;
 using Xunit;
 
 namespace Evvilor.Quaterix.Tests
@@ -6,11 +7,11 @@ namespace Evvilor.Quaterix.Tests
     public class StartTests
     {
         [Fact]
-        public void AppOpensOnTheSpringboardInsideANavigationPage()
+        public void AppOpensOnTheSpringboardInsideANavigationPage() => FormsHost.RunOnMainThread(() =>
         {
             TestApp.Start();
 
             Assert.IsType<SpringboardPage>(TestApp.Top);
-        }
+        });
     }
 }

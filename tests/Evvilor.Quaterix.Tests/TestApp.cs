@@ -41,9 +41,10 @@ namespace Evvilor.Quaterix.Tests
 
         public static void StartBackend() => backend ??= BackendServer.Start(BackendUrl);
 
+        // Stopped from the thread pool: the server's stop would come back to the main thread that waits for it.
         public static void StopBackend()
         {
-            backend?.StopAsync().Wait();
+            Task.Run(() => backend?.StopAsync().Wait()).Wait();
             backend = null;
         }
 
@@ -67,13 +68,16 @@ namespace Evvilor.Quaterix.Tests
         public static Page Top => Navigation.CurrentPage;
 
         /// <summary>
-        /// Waits until the condition holds, for the app's asynchronous loads.
+        /// Waits until the condition holds, for the app's asynchronous loads. On the main thread it
+        /// first lets that thread run what the steps before posted to it, and it holds no thread
+        /// between checks.
         /// </summary>
         public static Task Until(Func<bool> condition, int seconds = 15) => Until(() => Task.FromResult(condition()), seconds);
 
         public static async Task Until(Func<Task<bool>> condition, int seconds = 15)
         {
             var end = DateTime.UtcNow.AddSeconds(seconds);
+            await Task.Yield();
             while (!await condition())
             {
                 if (DateTime.UtcNow > end)
