@@ -74,7 +74,7 @@ namespace Evvilor.Quaterix.Tests
         public void AFootnoteLinkShowsItsAlertAndTheFontSizeChangesAndPersistsTheZoom() => FormsHost.RunOnMainThread(async () =>
         {
             var (page, viewModel) = await OpenLaw30();
-            await TestApp.Until(() => viewModel.Html != null);
+            await TestApp.Until(() => viewModel.Html != null && !viewModel.IsBusy);
             var webView = page.FindByName<HybridWebView>("webView");
             var footnote = Regex.Match(viewModel.Html.Html, "href=\"(javascript: invokeCSCode\\('\\|\\|[^\"]*)\"").Groups[1].Value;
 
