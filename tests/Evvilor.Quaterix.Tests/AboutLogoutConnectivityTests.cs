@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using System.Threading.Tasks;
 using Acr.UserDialogs;
 using Evvilor.Quaterix.Models;
 using Evvilor.Quaterix.ViewModels.About;

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Threading.Tasks;
 using Evvilor.Quaterix.Helpers;
 using Evvilor.Quaterix.Models;
 using Evvilor.Quaterix.Services;
